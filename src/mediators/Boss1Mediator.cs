@@ -5,7 +5,7 @@ using Assets.scripts.utils;
 using Assets.scripts.vo;
 using Spine.Unity;
 using UnityEngine;
-using static Assets.scripts.vo.HeroVO;
+using static Assets.scripts.model.HeroVO;
 
 namespace Assets.scripts.mediators
 {

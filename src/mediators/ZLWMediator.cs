@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using Assets.scripts.@global;
 using Assets.scripts.ievent;
+using Assets.scripts.model;
 
 namespace Assets.scripts.mediators
 {
