@@ -90,6 +90,7 @@ namespace Tests
             press("Space");
             runUntilScene("start");
             runUntil(">  Start");
+            run(60);
         }
     }
 }

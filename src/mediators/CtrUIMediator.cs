@@ -283,7 +283,11 @@ namespace Assets.scripts.mediators
         /// </summary>
         private void escHandler(GEvent evt)
         {
-           isExit = true;
+            if (isExit)
+            {
+                return;
+            }
+            isExit = true;
             showKeyName();
             Dispatcher.getInstance().dispatchEvent(GlobalEvent.SHOW_START_UI);
         }
