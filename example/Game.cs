@@ -1,13 +1,160 @@
-// The example's gameplay scenes and prefabs.
+// The example's gameplay scene and prefabs: the gameplay root, one small map for every map id,
+// the HUD, the chapter card and the hero.
+using Assets.scripts.control;
 using Assets.scripts.mediators;
+using Spine.Unity;
 using UnityEngine;
 
 namespace Example
 {
     public static partial class Scenes
     {
+        /// <summary>
+        /// Layer of water colliders.
+        /// </summary>
+        public const int waterLayer = 4;
+
         private static void registerGame()
         {
+            PlayerLoop.registerScene("game", () => obj("map", obj("game").transform).AddComponent<MapMediator>());
+            for (int chapter = 0; chapter <= 7; chapter++)
+            {
+                for (int n = chapter == 0 ? 0 : 1; n <= 12; n++)
+                {
+                    int id = chapter * 100 + n;
+                    PlayerLoop.registerPrefab("map/map_" + id, () => map(id));
+                }
+            }
+            foreach (int id in new[] { 513, 800, 6000 })
+            {
+                PlayerLoop.registerPrefab("map/map_" + id, () => map(id));
+            }
+            PlayerLoop.registerPrefab("ui/mainPanel", mainPanel);
+            PlayerLoop.registerPrefab("map/ZJ", zj);
+            for (int i = 1; i <= 5; i++)
+            {
+                string name = "player" + i;
+                PlayerLoop.registerPrefab("rzItem/" + name, () => hero(name));
+            }
+        }
+
+        public static GameObject solid(string name, Transform parent, float x, float y, float w, float h)
+        {
+            GameObject go = obj(name, parent, x, y);
+            go.AddComponent<BoxCollider2D>().size = new Vector2(w, h);
+            return go;
+        }
+
+        /// <summary>
+        /// A floor from x -2 to 22 with its top at y 0, portal 0 at x 0 and portal 1 at x 20,
+        /// one walker between x 8 and 12, one hp pickup at x 5.
+        /// </summary>
+        public static GameObject map(int id)
+        {
+            GameObject map = obj("map_" + id);
+            Transform ui = uiRoot(map.transform);
+            GameObject talk = obj("talk", ui);
+            talk.AddComponent<UIPanel>();
+            TalkUIMediator talkUI = talk.AddComponent<TalkUIMediator>();
+            talkUI.up = sprite("up", talk.transform);
+            talkUI.down = sprite("down", talk.transform);
+            talkUI.talk = sprite("box", talk.transform);
+            talkUI.head = sprite("head", talk.transform, -800, -400);
+            talkUI.name_txt = label("name", talk.transform, -600, -350);
+            talkUI.msg_txt = label("msg", talk.transform, -600, -420);
+            GameObject hei = obj("hei", ui);
+            hei.AddComponent<UIPanel>();
+
+            GameObject cam = obj("Main Camera", map.transform);
+            cam.AddComponent<Camera>();
+            CameraControl camera = cam.AddComponent<CameraControl>();
+            camera.up = 100;
+            camera.down = -100;
+            camera.left = -100;
+            camera.right = 100;
+            camera.upObj = obj("up", cam.transform, 0, 5);
+            camera.downObj = obj("down", cam.transform, 0, -5);
+            camera.leftObj = obj("left", cam.transform, -9, 0);
+            camera.rightObj = obj("right", cam.transform, 9, 0);
+
+            solid("floor_1", map.transform, 10, -1, 24, 2);
+            GameObject cs0 = obj("cs_0", map.transform, 0, 0.3f);
+            GameObject cs1 = obj("cs_1", map.transform, 20, 0.3f);
+
+            GameObject scene = obj("scene", map.transform);
+            SceneMediator sceneMediator = scene.AddComponent<SceneMediator>();
+            sceneMediator.csArr = new[] { cs0, cs1 };
+            int n = id % 100;
+            int back = n == 0 ? -1 : n == 1 && id > 100 ? id - 89 : id - 1;
+            int next = n == 12 ? id + 89 : id + 1;
+            sceneMediator.csMapIdArr = new[] { back, next };
+            sceneMediator.hei = hei;
+            sceneMediator.jgObj = sprite("jg", ui);
+            sceneMediator.jgObj.GetComponent<UISprite>().alpha = 0;
+
+            GameObject walker = solid("m_1", map.transform, 10, 0.5f, 0.6f, 1);
+            walker.GetComponent<BoxCollider2D>().offset = new Vector2(0, 0);
+            walker.AddComponent<SkeletonAnimation>();
+            walker.AddComponent<Rigidbody2D>();
+            MoveMonsterMediator monster = walker.AddComponent<MoveMonsterMediator>();
+            monster.startX = 8;
+            monster.endX = 12;
+
+            GameObject pickup = solid("hp_1", map.transform, 5, 0.4f, 0.4f, 0.4f);
+            pickup.AddComponent<AddHpMediator>().id = 1;
+            return map;
+        }
+
+        private static GameObject mainPanel()
+        {
+            GameObject panel = obj("mainPanel");
+            MainUIMediator ui = panel.AddComponent<MainUIMediator>();
+            ui.hpArr = new GameObject[8];
+            for (int i = 0; i < ui.hpArr.Length; i++) ui.hpArr[i] = sprite("hp" + i, panel.transform, -900 + 60 * i, 480);
+            ui.mpArr = new GameObject[4];
+            ui.cdTxtArr = new GameObject[4];
+            for (int i = 0; i < ui.mpArr.Length; i++)
+            {
+                ui.mpArr[i] = sprite("mp" + i, panel.transform, -900 + 60 * i, 420);
+                ui.cdTxtArr[i] = label("cd" + i, panel.transform, -900 + 60 * i, 420);
+            }
+            ui.money_txt = label("money", panel.transform, -900, 360);
+            ui.save_txt = label("save", panel.transform, 800, -480, "Saving");
+            return panel;
+        }
+
+        /// <summary>
+        /// The chapter card: ZJ/UI Root/Camera/zj.
+        /// </summary>
+        private static GameObject zj()
+        {
+            GameObject card = obj("ZJ");
+            ZJMediator zj = obj("zj", uiRoot(card.transform)).AddComponent<ZJMediator>();
+            zj.msg_txt = label("name", zj.transform, 0, 50);
+            zj.msgWord_txt = label("word", zj.transform, 0, -50);
+            zj.pic = sprite("pic", zj.transform);
+            return card;
+        }
+
+        /// <summary>
+        /// The hero, 0.6 wide and 1.2 tall with its feet at its position once SceneMediator
+        /// scales it to 0.16.
+        /// </summary>
+        private static GameObject hero(string name)
+        {
+            GameObject hero = obj(name);
+            hero.AddComponent<SkeletonAnimation>();
+            hero.AddComponent<Rigidbody2D>().gravityScale = 5;
+            BoxCollider2D box = hero.AddComponent<BoxCollider2D>();
+            box.size = new Vector2(3.75f, 7.5f);
+            box.offset = new Vector2(0, 3.75f);
+            hero.AddComponent<HeroControl>();
+            PlayerMediator player = hero.AddComponent<PlayerMediator>();
+            player.hd = obj("hd", hero.transform);
+            player.hd.SetActive(false);
+            player.playerUp = obj("playerUp", hero.transform, 0, 1.3f);
+            player.swimLayer = 1 << waterLayer;
+            return hero;
         }
     }
 }

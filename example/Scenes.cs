@@ -114,6 +114,9 @@ namespace Example
         {
             GameObject panel = obj("savePanel");
             SaveUIMediator ui = panel.AddComponent<SaveUIMediator>();
+            ui.jt = label("jt", panel.transform, -300, 100, ">");
+            ui.btnArr = new GameObject[3];
+            for (int i = 0; i < 3; i++) ui.btnArr[i] = label("slot" + i, panel.transform, 0, 100 - 100 * i);
             return panel;
         }
     }

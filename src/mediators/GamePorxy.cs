@@ -1,4 +1,8 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Assets.scripts.ievent;
 using Assets.scripts.model;
 using UnityEngine;
 
@@ -67,6 +71,10 @@ namespace Assets.scripts.mediators
         public float rightX;
         public float upY;
         public float downY;
+        /// <summary>
+        /// The save slot in play.
+        /// </summary>
+        public int saveId;
 
         public static GamePorxy getInstance()
         {
@@ -123,6 +131,100 @@ namespace Assets.scripts.mediators
             heroVO.isChonLong = skillIdArr[19] == 1;
             heroVO.isRoll = skillIdArr[20] == 1;
             heroVO.isLongAttack = skillIdArr[22] == 1;
+        }
+
+        /// <summary>
+        /// Each slot is a group of PlayerPrefs keys; the DLC1 slots have their own prefix.
+        /// </summary>
+        private string saveKey(int id, bool dlc1)
+        {
+            return (dlc1 ? "dlc1_save" : "save") + id + "_";
+        }
+
+        public bool hasSave(int id, bool dlc1)
+        {
+            return PlayerPrefs.HasKey(saveKey(id, dlc1) + "mapId");
+        }
+
+        public int getSaveMapId(int id, bool dlc1)
+        {
+            return PlayerPrefs.GetInt(saveKey(id, dlc1) + "mapId");
+        }
+
+        /// <summary>
+        /// Fresh stats, skills and story on map 0 in slot id; the key bindings are kept.
+        /// </summary>
+        public void newGame(int id)
+        {
+            HeroVO vo = new HeroVO();
+            foreach (FieldInfo field in typeof(HeroVO).GetFields())
+            {
+                if (field.Name.StartsWith("key_"))
+                {
+                    field.SetValue(vo, field.GetValue(heroVO));
+                }
+            }
+            heroVO = vo;
+            saveId = id;
+            mapId = 0;
+            posId = 0;
+            px = 0;
+            py = 0;
+            gyDic = new Dictionary<string, int>();
+            juqingArr = new int[1000];
+            skillIdArr = new int[23];
+            isHudieSkillLock = isWallLock = isTowJumpLock = isSaveHFLock = isRollLock = isDownAttackLock = isJNPLock = true;
+        }
+
+        /// <summary>
+        /// Writes the slot in play: where the hero is, what play has changed and learned, then
+        /// tells GAME_SAVE.
+        /// </summary>
+        public void saveGame()
+        {
+            string key = saveKey(saveId, isDLC1);
+            PlayerPrefs.SetInt(key + "mapId", mapId);
+            PlayerPrefs.SetInt(key + "posId", posId);
+            PlayerPrefs.SetFloat(key + "px", px);
+            PlayerPrefs.SetFloat(key + "py", py);
+            PlayerPrefs.SetInt(key + "hp", heroVO.hp);
+            PlayerPrefs.SetInt(key + "mp", heroVO.mp);
+            PlayerPrefs.SetInt(key + "money", heroVO.money);
+            PlayerPrefs.SetString(key + "skillIdArr", string.Join(",", skillIdArr));
+            PlayerPrefs.SetString(key + "juqingArr", string.Join(",", juqingArr));
+            PlayerPrefs.SetString(key + "gyDic", string.Join(",", gyDic.Select(p => p.Key + "=" + p.Value)));
+            PlayerPrefs.SetString(key + "locks", string.Join(",", new[] { isHudieSkillLock, isWallLock, isTowJumpLock, isSaveHFLock, isRollLock, isDownAttackLock, isJNPLock }));
+            PlayerPrefs.SetInt(key + "isDLC1", isDLC1 ? 1 : 0);
+            Dispatcher.getInstance().dispatchEvent(GlobalEvent.GAME_SAVE);
+        }
+
+        public void loadGame(int id)
+        {
+            newGame(id);
+            string key = saveKey(id, isDLC1);
+            mapId = PlayerPrefs.GetInt(key + "mapId");
+            posId = PlayerPrefs.GetInt(key + "posId");
+            px = PlayerPrefs.GetFloat(key + "px");
+            py = PlayerPrefs.GetFloat(key + "py");
+            isDLC1 = PlayerPrefs.GetInt(key + "isDLC1") == 1;
+            skillIdArr = PlayerPrefs.GetString(key + "skillIdArr").Split(',').Select(int.Parse).ToArray();
+            juqingArr = PlayerPrefs.GetString(key + "juqingArr").Split(',').Select(int.Parse).ToArray();
+            foreach (string pair in PlayerPrefs.GetString(key + "gyDic").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                gyDic[pair.Split('=')[0]] = int.Parse(pair.Split('=')[1]);
+            }
+            bool[] locks = PlayerPrefs.GetString(key + "locks").Split(',').Select(bool.Parse).ToArray();
+            isHudieSkillLock = locks[0];
+            isWallLock = locks[1];
+            isTowJumpLock = locks[2];
+            isSaveHFLock = locks[3];
+            isRollLock = locks[4];
+            isDownAttackLock = locks[5];
+            isJNPLock = locks[6];
+            initSkillData();
+            heroVO.hp = PlayerPrefs.GetInt(key + "hp");
+            heroVO.mp = PlayerPrefs.GetInt(key + "mp");
+            heroVO.money = PlayerPrefs.GetInt(key + "money");
         }
     }
 }

@@ -6,7 +6,7 @@ namespace Assets.scripts.mediators
 {
     /// <summary>
     /// Turns the bound keys into CTR_* events while isCtr is set. The bindings are KeyCode names
-    /// in heroVO.
+    /// in heroVO. On the hero it also lets the hero read the keys.
     /// </summary>
     public class HeroControl : MonoBehaviour
     {
@@ -41,6 +41,11 @@ namespace Assets.scripts.mediators
             if (isKeyDown(GamePorxy.getInstance().heroVO.key_esc))
             {
                 Dispatcher.getInstance().dispatchEvent(GlobalEvent.CTR_ESC);
+            }
+            PlayerMediator player = GetComponent<PlayerMediator>();
+            if (player != null && !player.notCtr)
+            {
+                player.ctrUpdate();
             }
         }
 
