@@ -128,19 +128,20 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// How far a must move along each axis to leave b (sign: the side of b that a is on).
+        /// How far a must move along each axis to leave b (0 when they only touch), and the side
+        /// of b that a is on (sx, sy: 1 or -1).
         /// </summary>
-        private static bool overlap(Collider2D a, Collider2D b, float margin, out float dx, out float dy)
+        private static bool overlap(Collider2D a, Collider2D b, float margin, out float dx, out float dy, out int sx, out int sy)
         {
             float aMinX, aMinY, aMaxX, aMaxY, bMinX, bMinY, bMaxX, bMaxY;
             a.bounds(out aMinX, out aMinY, out aMaxX, out aMaxY);
             b.bounds(out bMinX, out bMinY, out bMaxX, out bMaxY);
             float ox = Math.Min(aMaxX, bMaxX) - Math.Max(aMinX, bMinX);
             float oy = Math.Min(aMaxY, bMaxY) - Math.Max(aMinY, bMinY);
-            bool right = aMinX + aMaxX >= bMinX + bMaxX;
-            bool above = aMinY + aMaxY >= bMinY + bMaxY;
-            dx = right ? ox : -ox;
-            dy = above ? oy : -oy;
+            sx = aMinX + aMaxX >= bMinX + bMaxX ? 1 : -1;
+            sy = aMinY + aMaxY >= bMinY + bMaxY ? 1 : -1;
+            dx = sx * Math.Max(ox, 0);
+            dy = sy * Math.Max(oy, 0);
             return ox > -margin && oy > -margin && (ox > 0 || oy > 0);
         }
 
@@ -166,7 +167,8 @@ namespace UnityEngine
                 foreach (Collider2D b in solid)
                 {
                     float dx, dy;
-                    if (b.body == rb || !overlap(a, b, 0, out dx, out dy)) continue;
+                    int sx, sy;
+                    if (b.body == rb || !overlap(a, b, 0, out dx, out dy, out sx, out sy)) continue;
                     Vector2 v = rb.velocity;
                     if (Math.Abs(dx) < Math.Abs(dy))
                     {
@@ -191,11 +193,11 @@ namespace UnityEngine
                     Collider2D a = solid[i], b = solid[j];
                     Rigidbody2D ra = a.body, rbody = b.body;
                     float dx, dy;
-                    if ((ra == null && rbody == null) || ra == rbody || !overlap(a, b, touch, out dx, out dy)) continue;
+                    int sx, sy;
+                    if ((ra == null && rbody == null) || ra == rbody || !overlap(a, b, touch, out dx, out dy, out sx, out sy)) continue;
                     var key = (a, b);
                     now.Add(key);
-                    bool sideways = Math.Abs(dx) < Math.Abs(dy);
-                    normals[key] = sideways ? new Vector2(Math.Sign(dx), 0) : new Vector2(0, dy >= 0 ? 1 : -1);
+                    normals[key] = Math.Abs(dx) < Math.Abs(dy) ? new Vector2(sx, 0) : new Vector2(0, sy);
                 }
             }
             foreach (var key in now)
