@@ -92,5 +92,29 @@ namespace Tests
             runUntil(">  Start");
             run(60);
         }
+
+        /// <summary>
+        /// A new game in slot 0 on the given map, with the hero placed and in control.
+        /// </summary>
+        public static PlayerMediator inGame(int mapId = 0, bool keepPrefs = false)
+        {
+            start("Loading", keepPrefs);
+            run(1);
+            GamePorxy.getInstance().newGame(0);
+            GamePorxy.getInstance().mapId = mapId;
+            PlayerLoop.startScene("game");
+            run(60);
+            return hero;
+        }
+
+        public static PlayerMediator hero
+        {
+            get { return GamePorxy.getInstance().myPlyer.GetComponent<PlayerMediator>(); }
+        }
+
+        public static Transform map
+        {
+            get { return GameObject.Find("map_" + GamePorxy.getInstance().mapId + "(Clone)").transform; }
+        }
     }
 }
