@@ -33,7 +33,7 @@ namespace Assets.scripts.mediators
         /// </summary>
         public Dictionary<string, int> gyDic = new Dictionary<string, int>();
         /// <summary>
-        /// Story ids already seen (1).
+        /// Story ids already seen (1); saved as the list of seen ids.
         /// </summary>
         public int[] juqingArr = new int[1000];
         /// <summary>
@@ -191,7 +191,7 @@ namespace Assets.scripts.mediators
             PlayerPrefs.SetInt(key + "mp", heroVO.mp);
             PlayerPrefs.SetInt(key + "money", heroVO.money);
             PlayerPrefs.SetString(key + "skillIdArr", string.Join(",", skillIdArr));
-            PlayerPrefs.SetString(key + "juqingArr", string.Join(",", juqingArr));
+            PlayerPrefs.SetString(key + "juqingArr", string.Join(",", Enumerable.Range(0, juqingArr.Length).Where(i => juqingArr[i] == 1)));
             PlayerPrefs.SetString(key + "gyDic", string.Join(",", gyDic.Select(p => p.Key + "=" + p.Value)));
             PlayerPrefs.SetString(key + "locks", string.Join(",", new[] { isHudieSkillLock, isWallLock, isTowJumpLock, isSaveHFLock, isRollLock, isDownAttackLock, isJNPLock }));
             PlayerPrefs.SetInt(key + "isDLC1", isDLC1 ? 1 : 0);
@@ -208,7 +208,10 @@ namespace Assets.scripts.mediators
             py = PlayerPrefs.GetFloat(key + "py");
             isDLC1 = PlayerPrefs.GetInt(key + "isDLC1") == 1;
             skillIdArr = PlayerPrefs.GetString(key + "skillIdArr").Split(',').Select(int.Parse).ToArray();
-            juqingArr = PlayerPrefs.GetString(key + "juqingArr").Split(',').Select(int.Parse).ToArray();
+            foreach (string seen in PlayerPrefs.GetString(key + "juqingArr").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                juqingArr[int.Parse(seen)] = 1;
+            }
             foreach (string pair in PlayerPrefs.GetString(key + "gyDic").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
             {
                 gyDic[pair.Split('=')[0]] = int.Parse(pair.Split('=')[1]);
