@@ -13,6 +13,15 @@ namespace Example
         /// Layer of water colliders.
         /// </summary>
         public const int waterLayer = 4;
+        /// <summary>
+        /// Layer of the camera's edges, which remove the shots that reach them.
+        /// </summary>
+        public const int camLayer = 5;
+        /// <summary>
+        /// The hero's attacks pass through the hero and each other.
+        /// </summary>
+        public const int attackLayer = 8;
+        public const int heroLayer = 10;
 
         private static void registerGame()
         {
@@ -36,6 +45,50 @@ namespace Example
                 string name = "player" + i;
                 PlayerLoop.registerPrefab("rzItem/" + name, () => hero(name));
             }
+            PlayerLoop.registerPrefab("eff/dg", () => attack("dg", 1.2f, 1).AddComponent<DaoguangMediator>().gameObject);
+            PlayerLoop.registerPrefab("eff/jnp", () => attack("jnp", 3, 3));
+            PlayerLoop.registerPrefab("rzItem/kuwu", kuwu);
+            PlayerLoop.registerPrefab("ui/exitPanel", exitPanel);
+            Physics2D.IgnoreLayerCollision(attackLayer, heroLayer);
+            Physics2D.IgnoreLayerCollision(attackLayer, attackLayer);
+        }
+
+        private static GameObject attack(string name, float w, float h)
+        {
+            GameObject go = solid(name, null, 0, 0, w, h);
+            go.layer = attackLayer;
+            return go;
+        }
+
+        private static GameObject kuwu()
+        {
+            GameObject go = attack("kuwu", 0.4f, 0.1f);
+            go.AddComponent<Rigidbody2D>().gravityScale = 0;
+            KuwuMediator kuwu = go.AddComponent<KuwuMediator>();
+            kuwu.sprite = obj("sprite", go.transform);
+            kuwu.sprite.AddComponent<SpriteRenderer>();
+            kuwu.jt = obj("jt", go.transform, 0, 0.5f);
+            kuwu.jt.AddComponent<SpriteRenderer>();
+            kuwu.camLayer = 1 << camLayer;
+            return go;
+        }
+
+        /// <summary>
+        /// The pause menu: msg holds the four entries; ctrPanel is the controls screen.
+        /// </summary>
+        private static GameObject exitPanel()
+        {
+            GameObject panel = obj("exitPanel");
+            ExitUIMediator ui = panel.AddComponent<ExitUIMediator>();
+            ui.msg = obj("msg", panel.transform);
+            ui.jt = label("jt", ui.msg.transform, -200, 100, ">");
+            string[] names = { "Continue", "Controls", "Title", "Quit" };
+            ui.btnArr = new GameObject[names.Length];
+            for (int i = 0; i < names.Length; i++) ui.btnArr[i] = label("btn" + i, ui.msg.transform, 0, 100 - 100 * i, names[i]);
+            ui.ctrPanel = ctrPanel();
+            ui.ctrPanel.transform.SetParent(panel.transform, false);
+            ui.ctrPanel.transform.localPosition = new Vector3(0, 1080, 0);
+            return panel;
         }
 
         public static GameObject solid(string name, Transform parent, float x, float y, float w, float h)
@@ -76,6 +129,12 @@ namespace Example
             camera.downObj = obj("down", cam.transform, 0, -5);
             camera.leftObj = obj("left", cam.transform, -9, 0);
             camera.rightObj = obj("right", cam.transform, 9, 0);
+            foreach (float x in new[] { -10f, 10f })
+            {
+                GameObject edge = solid("cam_" + x, cam.transform, x, 0, 1, 12);
+                edge.GetComponent<BoxCollider2D>().isTrigger = true;
+                edge.layer = camLayer;
+            }
 
             solid("floor_1", map.transform, 10, -1, 24, 2);
             GameObject cs0 = obj("cs_0", map.transform, 0, 0.3f);
@@ -143,6 +202,7 @@ namespace Example
         private static GameObject hero(string name)
         {
             GameObject hero = obj(name);
+            hero.layer = heroLayer;
             hero.AddComponent<SkeletonAnimation>();
             hero.AddComponent<Rigidbody2D>().gravityScale = 5;
             BoxCollider2D box = hero.AddComponent<BoxCollider2D>();

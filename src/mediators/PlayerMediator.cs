@@ -7,7 +7,8 @@ namespace Assets.scripts.mediators
 {
     /// <summary>
     /// The hero. ObjBaseMediator moves it from the input flags, which HeroControl sets through
-    /// ctrUpdate; this class adds the hero's health, mana, vine, water and roll.
+    /// ctrUpdate; this class adds the hero's health, mana, vine, water, roll, attacks, skills and
+    /// the pause menu.
     /// </summary>
     public class PlayerMediator : ObjBaseMediator
     {
@@ -16,14 +17,30 @@ namespace Assets.scripts.mediators
         /// </summary>
         private const float wudiTime = 1f;
         private float mpTime;
+        /// <summary>
+        /// The slash in play, or null.
+        /// </summary>
+        private GameObject slash;
+        /// <summary>
+        /// Seconds the attack key has been held, or -1.
+        /// </summary>
+        private float attackHold = -1;
 
         protected override void init()
         {
             base.init();
             nowSpeed = 4.2f;
+            Dispatcher.getInstance().addEventListener(GlobalEvent.ACTION_ATTACK_BACK, attackBackHandler);
+            Dispatcher.getInstance().addEventListener(GlobalEvent.TIME_SUB, timeSubHandler);
             GamePorxy.getInstance().px = transform.localPosition.x;
             GamePorxy.getInstance().py = transform.localPosition.y;
             GamePorxy.getInstance().saveGame();
+        }
+
+        public void OnDestroy()
+        {
+            Dispatcher.getInstance().removeEventListener(GlobalEvent.ACTION_ATTACK_BACK, attackBackHandler);
+            Dispatcher.getInstance().removeEventListener(GlobalEvent.TIME_SUB, timeSubHandler);
         }
 
         /// <summary>
@@ -63,6 +80,184 @@ namespace Assets.scripts.mediators
             {
                 jumpOverHandler();
             }
+            KeyCode attack = HeroControl.toKeyCode(vo.key_attack);
+            if (Input.GetKeyDown(attack))
+            {
+                attackHold = 0;
+                if (isUp && vo.isJNP && vo.mp >= 1)
+                {
+                    jnpAttack();
+                }
+                else if (isFly && isDown && vo.isDownAttack)
+                {
+                    downAttack();
+                }
+                else
+                {
+                    slashAttack(new Vector3(transform.eulerAngles.y == 180 ? -0.6f : 0.6f, 0.6f, 0));
+                }
+            }
+            else if (Input.GetKey(attack) && attackHold >= 0)
+            {
+                attackHold += Time.deltaTime;
+            }
+            if (Input.GetKeyUp(attack))
+            {
+                if (attackHold >= 0.5f && vo.isChonji)
+                {
+                    charge();
+                }
+                attackHold = -1;
+            }
+            if (Input.GetKeyDown(HeroControl.toKeyCode(vo.key_ss)) && vo.isKuwu)
+            {
+                if (GamePorxy.getInstance().hasKuwu)
+                {
+                    GamePorxy.getInstance().hasKuwu = false;
+                    CreatUI.getInstance().creatObj("rzItem/kuwu", transform.parent);
+                }
+                else
+                {
+                    Dispatcher.getInstance().dispatchEvent(GlobalEvent.CTR_KUWU);
+                }
+            }
+            if (Input.GetKeyDown(HeroControl.toKeyCode(vo.key_hd)) && vo.isChangeHD)
+            {
+                changeHD();
+            }
+            if (Input.GetKeyDown(HeroControl.toKeyCode(vo.key_esc)))
+            {
+                // ExitUIMediator gives control back and restores the time scale when it closes.
+                CreatUI.getInstance().creatPanel("ui/exitPanel", "map_" + GamePorxy.getInstance().mapId + "(Clone)/UI Root/Camera");
+                Time.timeScale = 0;
+                notCtr = true;
+            }
+        }
+
+        /// <summary>
+        /// The slash "dg_1", which DaoguangMediator keeps at offset from the hero.
+        /// </summary>
+        private void slashAttack(Vector3 offset)
+        {
+            if (isAttack)
+            {
+                return;
+            }
+            isAttack = true;
+            slash = CreatUI.getInstance().creatObj("eff/dg", transform.parent);
+            slash.name = "dg_1";
+            slash.transform.eulerAngles = transform.eulerAngles;
+            slash.GetComponent<DaoguangMediator>().Offset = offset;
+            slash.transform.localPosition = transform.localPosition + offset;
+            CreatUI.getInstance().creatObj("sounds/bb_attack", transform.parent.parent);
+            animation.state.SetAnimation(0, "attack1", false);
+            previousState = PlayerStates.hit;
+            invoke(attackOverHandler, 0.2f);
+        }
+
+        private void attackOverHandler(object obj)
+        {
+            isAttack = false;
+            if (!isDownAttack && slash != null)
+            {
+                Destroy(slash);
+            }
+        }
+
+        /// <summary>
+        /// A slash under the feet that lasts until the hero lands.
+        /// </summary>
+        private void downAttack()
+        {
+            if (isAttack || isDownAttack)
+            {
+                return;
+            }
+            isDownAttack = true;
+            slashAttack(new Vector3(0, -0.2f, 0));
+        }
+
+        private void downAttackOver()
+        {
+            isDownAttack = false;
+            if (slash != null)
+            {
+                Destroy(slash);
+            }
+        }
+
+        /// <summary>
+        /// A dash forward; monsters touched on the way are hurt.
+        /// </summary>
+        private void charge()
+        {
+            isCF = true;
+            isRightCF = transform.eulerAngles.y != 180;
+            isLeftCF = !isRightCF;
+            invoke(chargeOverHandler, GamePorxy.getInstance().heroVO.isChonLong ? 0.6f : 0.3f);
+        }
+
+        private void chargeOverHandler(object obj)
+        {
+            isCF = false;
+            isRightCF = false;
+            isLeftCF = false;
+        }
+
+        /// <summary>
+        /// For 1 mp, "jnp_1" round the hero for 0.2 s: whatever it touches dies.
+        /// </summary>
+        private void jnpAttack()
+        {
+            GamePorxy.getInstance().heroVO.mp--;
+            Dispatcher.getInstance().dispatchEvent(GlobalEvent.CHANGE_MP);
+            GameObject jnp = CreatUI.getInstance().creatObj("eff/jnp", transform.parent);
+            jnp.name = "jnp_1";
+            jnp.transform.localPosition = transform.localPosition + new Vector3(0, 0.6f, 0);
+            invoke(jnpOverHandler, 0.2f, jnp);
+        }
+
+        private void jnpOverHandler(object obj)
+        {
+            Destroy((GameObject)obj);
+        }
+
+        /// <summary>
+        /// The shadow form: on for 1 mp, off again for free. It flies, with no gravity.
+        /// </summary>
+        private void changeHD()
+        {
+            HeroVO vo = GamePorxy.getInstance().heroVO;
+            if (!isHD && vo.mp < 1)
+            {
+                return;
+            }
+            if (!isHD)
+            {
+                vo.mp--;
+                Dispatcher.getInstance().dispatchEvent(GlobalEvent.CHANGE_MP);
+            }
+            isHD = !isHD;
+            hd.SetActive(isHD);
+            GetComponent<Rigidbody2D>().gravityScale = isHD ? 0 : 5;
+            GetComponent<Rigidbody2D>().velocity = new Vector2(0, 0);
+        }
+
+        /// <summary>
+        /// A slash has landed: a small step back and a short shake.
+        /// </summary>
+        private void attackBackHandler(GEvent evt)
+        {
+            transform.position -= new Vector3(transform.eulerAngles.y == 180 ? -0.1f : 0.1f, 0);
+            Dispatcher.getInstance().dispatchEvent(GlobalEvent.ZHENGPING, 2);
+        }
+
+        /// <summary>
+        /// A deflected bullet takes a second off the mp refill.
+        /// </summary>
+        private void timeSubHandler(GEvent evt)
+        {
+            GamePorxy.getInstance().addMpTime -= 10;
         }
 
         /// <summary>
@@ -141,11 +336,11 @@ namespace Assets.scripts.mediators
                 return;
             }
             swimUpdate();
-            if (isRoll && !notCtr)
+            if ((isRoll || isCF) && !notCtr)
             {
                 fourPoint();
                 float dir = transform.eulerAngles.y == 180 ? -1 : 1;
-                transform.position += new Vector3(dir * nowSpeed * 1.5f * Time.deltaTime, 0);
+                transform.position += new Vector3(dir * nowSpeed * (isCF ? 3 : 1.5f) * Time.deltaTime, 0);
                 if (currentState != previousState)
                 {
                     SetAnimation();
@@ -203,6 +398,10 @@ namespace Assets.scripts.mediators
         protected override void OnCollisionStay2D(Collision2D coll)
         {
             base.OnCollisionStay2D(coll);
+            if (isDownAttack && !isFly)
+            {
+                downAttackOver();
+            }
             if (coll.gameObject.name.Split('_')[0] == "qiang" && isFly && !wallTouch && !isDeath && GamePorxy.getInstance().heroVO.isWall)
             {
                 wallTouch = true;

@@ -107,10 +107,35 @@ namespace UnityEngine
     {
         private const float touch = 0.01f;
         private static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
+        private static readonly HashSet<(int, int)> ignored = new HashSet<(int, int)>();
 
         internal static void clear()
         {
             touching.Clear();
+            ignored.Clear();
+        }
+
+        /// <summary>
+        /// The project's layer collision matrix: colliders on these two layers pass through each
+        /// other.
+        /// </summary>
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            if (ignore)
+            {
+                ignored.Add((layer1, layer2));
+                ignored.Add((layer2, layer1));
+            }
+            else
+            {
+                ignored.Remove((layer1, layer2));
+                ignored.Remove((layer2, layer1));
+            }
+        }
+
+        private static bool ignores(Collider2D a, Collider2D b)
+        {
+            return ignored.Contains((a.gameObject.layer, b.gameObject.layer));
         }
 
         private static List<Collider2D> colliders(bool solidOnly)
@@ -168,7 +193,7 @@ namespace UnityEngine
                 {
                     float dx, dy;
                     int sx, sy;
-                    if (b.body == rb || !overlap(a, b, 0, out dx, out dy, out sx, out sy)) continue;
+                    if (b.body == rb || ignores(a, b) || !overlap(a, b, 0, out dx, out dy, out sx, out sy)) continue;
                     Vector2 v = rb.velocity;
                     if (Math.Abs(dx) < Math.Abs(dy))
                     {
@@ -194,7 +219,7 @@ namespace UnityEngine
                     Rigidbody2D ra = a.body, rbody = b.body;
                     float dx, dy;
                     int sx, sy;
-                    if ((ra == null && rbody == null) || ra == rbody || !overlap(a, b, touch, out dx, out dy, out sx, out sy)) continue;
+                    if ((ra == null && rbody == null) || ra == rbody || ignores(a, b) || !overlap(a, b, touch, out dx, out dy, out sx, out sy)) continue;
                     var key = (a, b);
                     now.Add(key);
                     normals[key] = Math.Abs(dx) < Math.Abs(dy) ? new Vector2(sx, 0) : new Vector2(0, sy);
