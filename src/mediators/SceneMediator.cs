@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Assets.scripts.model;
 using Assets.scripts.util;
@@ -25,6 +26,8 @@ namespace Assets.scripts.mediators
         protected bool isNext;
         public int juqingId;
         public GameObject jgObj;
+        private int talkNum;
+        private bool isTalk;
 
         /// <summary>
         /// Registers listeners that OnDestroy removes one for one; adding a listener here without
@@ -251,12 +254,61 @@ namespace Assets.scripts.mediators
         
         }
 
+        /// <summary>
+        /// Sends this map's next talk, the language rows talk{mapId}_{t}_{n} ("headId|name|text"),
+        /// t counting the talks already held here. The first talk also brings in the map's boss.
+        /// </summary>
         virtual protected void jqRunHandler(GEvent evt)
         {
+            if (isTalk)
+            {
+                return;
+            }
+            isTalk = true;
+            if (talkNum == 0)
+            {
+                Dispatcher.getInstance().dispatchEvent(GlobalEvent.BOSS_SHOW, 0);
+                Boss4Mediator boss4 = transform.parent.GetComponentInChildren<Boss4Mediator>();
+                if (boss4 != null)
+                {
+                    boss4.startHandler();
+                }
+                Boss8Mediator boss8 = transform.parent.GetComponentInChildren<Boss8Mediator>();
+                if (boss8 != null)
+                {
+                    boss8.heti();
+                }
+            }
+            Dictionary<int, TalkVO> talkArr = new Dictionary<int, TalkVO>();
+            string key = "talk" + GamePorxy.getInstance().mapId + "_" + talkNum + "_";
+            for (int n = 0; GamePorxy.getInstance().getLanguage().ContainsKey(key + n); n++)
+            {
+                string[] cells = GamePorxy.getInstance().getLanguage()[key + n].Split('|');
+                talkArr[n] = new TalkVO();
+                talkArr[n].headId = int.Parse(cells[0]);
+                talkArr[n].name = cells[1];
+                talkArr[n].talkStr = cells[2];
+            }
+            Dispatcher.getInstance().dispatchEvent(GlobalEvent.TALK_RUN, talkArr);
         }
 
+        /// <summary>
+        /// Gives control back; after the first talk the boss fights.
+        /// </summary>
         virtual protected void talkOverHandler(GEvent evt)
         {
+            isTalk = false;
+            talkNum++;
+            Dispatcher.getInstance().dispatchEvent(GlobalEvent.JUQING_OVER);
+            if (talkNum == 1)
+            {
+                Dispatcher.getInstance().dispatchEvent(GlobalEvent.BOSS_RUN, 0);
+                Boss8Mediator boss8 = transform.parent.GetComponentInChildren<Boss8Mediator>();
+                if (boss8 != null)
+                {
+                    boss8.isRun = true;
+                }
+            }
         }
 
         /// <summary>
