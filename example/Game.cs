@@ -49,6 +49,23 @@ namespace Example
             PlayerLoop.registerPrefab("eff/jnp", () => attack("jnp", 3, 3));
             PlayerLoop.registerPrefab("rzItem/kuwu", kuwu);
             PlayerLoop.registerPrefab("ui/exitPanel", exitPanel);
+            string[] bullets = { "bullet1", "Bullet", "bullet2", "Bullet2", "bullet3", "Bullet5", "bullet4", "Bullet4", "bullet5", "Bullet3", "bullet7", "Bullet6", "bullet8", "Bullet8", "bullet9", "Bullet9", "bullet10", "Bullet10", "bullet11", "Bullet11", "bullet12", "Bullet11" };
+            for (int i = 0; i < bullets.Length; i += 2)
+            {
+                System.Type type = typeof(BulletMediator).Assembly.GetType("Assets.scripts.mediators." + bullets[i + 1] + "Mediator");
+                string name = bullets[i];
+                PlayerLoop.registerPrefab("rzItem/" + name, () => projectile(name, type));
+            }
+            PlayerLoop.registerPrefab("cs/skillQiu", () => projectile("skillQiu", typeof(Bullet7Mediator)));
+            PlayerLoop.registerPrefab("m/boss8/boss8_skill1", () => projectile("mdg", typeof(SkillBoss8Mediator)));
+            PlayerLoop.registerPrefab("rzItem/feidie", () => projectile("mdg", typeof(FeidieMediator)));
+            PlayerLoop.registerPrefab("rzItem/shitou", () => projectile("shitou", typeof(ZLWMediator)));
+            PlayerLoop.registerPrefab("rzItem/jg", () => projectile("jg", typeof(JGMediator)));
+            for (int i = 1; i <= 3; i++)
+            {
+                int type = i - 1;
+                PlayerLoop.registerPrefab("rzItem/dropItem" + i, () => dropItem(type));
+            }
             Physics2D.IgnoreLayerCollision(attackLayer, heroLayer);
             Physics2D.IgnoreLayerCollision(attackLayer, attackLayer);
         }
@@ -57,6 +74,34 @@ namespace Example
         {
             GameObject go = solid(name, null, 0, 0, w, h);
             go.layer = attackLayer;
+            return go;
+        }
+
+        /// <summary>
+        /// A shot: a small body with no gravity, its script, and the camera layer that removes it.
+        /// </summary>
+        private static GameObject projectile(string name, System.Type type)
+        {
+            GameObject go = solid(name, null, 0, 0, 0.3f, 0.3f);
+            go.AddComponent<Rigidbody2D>().gravityScale = 0;
+            go.AddComponent<SpriteRenderer>();
+            Component script = go.AddComponent(type);
+            System.Reflection.FieldInfo cam = type.GetField("camLayer");
+            if (cam != null)
+            {
+                cam.SetValue(script, (LayerMask)(1 << camLayer));
+            }
+            return go;
+        }
+
+        /// <summary>
+        /// A drop: 0 money, 1 hp, 2 mp.
+        /// </summary>
+        private static GameObject dropItem(int type)
+        {
+            GameObject go = solid("dropItem", null, 0, 0, 0.3f, 0.3f);
+            go.layer = attackLayer;
+            go.AddComponent<DropItemMediator>().type = type;
             return go;
         }
 
@@ -91,6 +136,41 @@ namespace Example
             return panel;
         }
 
+        /// <summary>
+        /// A boss of type T standing on the map at (x, y): a 1.5 x 3 body with the Spine, Animator
+        /// and sprite components the bosses read; each of its GameObject fields (parts, floor,
+        /// skill panel) gets a child holding a sprite.
+        /// </summary>
+        public static T boss<T>(Transform map, float x, float y) where T : MonoBehaviour
+        {
+            GameObject go = solid("boss", map, x, y, 1.5f, 3);
+            go.GetComponent<BoxCollider2D>().offset = new Vector2(0, 1.5f);
+            go.AddComponent<SkeletonAnimation>();
+            go.AddComponent<Animator>();
+            go.AddComponent<SpriteRenderer>();
+            go.AddComponent<Rigidbody2D>().gravityScale = 3;
+            T boss = (T)go.AddComponent(typeof(T));
+            parts(boss);
+            return boss;
+        }
+
+        /// <summary>
+        /// Gives each empty GameObject field of the script a child holding a sprite.
+        /// </summary>
+        public static void parts(MonoBehaviour script)
+        {
+            foreach (System.Reflection.FieldInfo field in script.GetType().GetFields())
+            {
+                if (field.FieldType == typeof(GameObject) && field.GetValue(script) == null)
+                {
+                    GameObject part = obj(field.Name, script.transform);
+                    part.AddComponent<SpriteRenderer>();
+                    part.AddComponent<UISprite>();
+                    field.SetValue(script, part);
+                }
+            }
+        }
+
         public static GameObject solid(string name, Transform parent, float x, float y, float w, float h)
         {
             GameObject go = obj(name, parent, x, y);
@@ -100,7 +180,7 @@ namespace Example
 
         /// <summary>
         /// A floor from x -2 to 22 with its top at y 0, portal 0 at x 0 and portal 1 at x 20,
-        /// one walker between x 8 and 12, one hp pickup at x 5.
+        /// one walker between x 8 and 12, one hp pickup at x 5; map 1 has a talk.
         /// </summary>
         public static GameObject map(int id)
         {
@@ -148,6 +228,8 @@ namespace Example
             int next = n == 12 ? id + 89 : id + 1;
             sceneMediator.csMapIdArr = new[] { back, next };
             sceneMediator.hei = hei;
+            // Map 1 holds a talk (language rows talk1_0_*).
+            sceneMediator.juqingId = id == 1 ? 1 : 0;
             sceneMediator.jgObj = sprite("jg", ui);
             sceneMediator.jgObj.GetComponent<UISprite>().alpha = 0;
 

@@ -13,6 +13,7 @@ namespace Example
             PlayerLoop.registerScene("Loading", () => obj("Loading").AddComponent<LoadingSceneMediator>());
             PlayerLoop.registerScene("startCG", startCG);
             PlayerLoop.registerScene("start", start);
+            PlayerLoop.registerScene("endCG", endCG);
             PlayerLoop.registerPrefab("ui/startPanel", startPanel);
             PlayerLoop.registerPrefab("ui/laPanel", laPanel);
             PlayerLoop.registerPrefab("ui/ctrPanel", ctrPanel);
@@ -56,6 +57,15 @@ namespace Example
             StartCGSceneMediator cg = obj("cg", uiRoot()).AddComponent<StartCGSceneMediator>();
             cg.sprite = sprite("sprite", cg.transform);
             cg.txt = label("txt", cg.transform, 0, -400);
+        }
+
+        private static void endCG()
+        {
+            EndCGSceneMediator cg = obj("endCG", uiRoot()).AddComponent<EndCGSceneMediator>();
+            cg.sprite = sprite("sprite", cg.transform);
+            cg.bai = sprite("bai", cg.transform);
+            cg.txt = label("txt", cg.transform, 0, -400);
+            cg.end = label("end", cg.transform, 0, 0, "The End");
         }
 
         private static void start()

@@ -1,0 +1,87 @@
+using System;
+using System.Reflection;
+using Assets.scripts.ievent;
+using Assets.scripts.mediators;
+using Example;
+using UnityEngine;
+using Xunit;
+using static Tests.World;
+
+namespace Tests
+{
+    public class BossTests
+    {
+        /// <summary>
+        /// On boss map 12: the boss stands beside the hero, the story chain starts it, special
+        /// strikes land on it until BOSS_DEATH, and portal 1 then leads to chapter 1. Boss4 and
+        /// Boss6 end in a talk instead.
+        /// </summary>
+        private static void fight<T>(bool bossDeath = true, Func<T, bool> open = null) where T : MonoBehaviour
+        {
+            inGame(12);
+            SceneMediator scene = find<SceneMediator>();
+            Assert.Equal(-1, scene.csMapIdArr[1]);
+            bool dead = false;
+            Dispatcher.getInstance().addEventListener(bossDeath ? GlobalEvent.BOSS_DEATH : GlobalEvent.TALK_START, e => dead = true);
+            T boss = Scenes.boss<T>(map, 6, 0);
+            if (boss is FrameObjBaseMediator frame)
+            {
+                frame.isBoss = true;
+            }
+            if (boss is Boss2Mediator boss2)
+            {
+                boss2.floor = map.Find("floor_1").gameObject;
+            }
+            if (boss is Boss8Mediator boss8)
+            {
+                // A flying boss with its sweep panel.
+                boss8.GetComponent<Rigidbody2D>().gravityScale = 0;
+                Scenes.parts(boss8.skill1.AddComponent<Skill1Mediator>());
+            }
+            run(30);
+            Dispatcher.getInstance().dispatchEvent(GlobalEvent.JUQING_RUN);
+            run(120);
+            for (int i = 0; i < 100 && !dead; i++)
+            {
+                if (open != null && !open(boss))
+                {
+                    run(10);
+                    continue;
+                }
+                GameObject jnp = CreatUI.getInstance().creatObj("eff/jnp", map);
+                jnp.name = "jnp_1";
+                jnp.transform.position = boss.transform.position + new Vector3(0, 1, 0);
+                run(2);
+                UnityEngine.Object.Destroy(jnp);
+                run(8);
+            }
+            Assert.True(dead, typeof(T).Name + " did not die " + string.Join("\n", PlayerLoop.errors));
+            Assert.Equal(bossDeath ? 101 : -1, scene.csMapIdArr[1]);
+            run(600);
+            Assert.True(boss == null, typeof(T).Name + " is still there");
+            Assert.Empty(PlayerLoop.errors);
+        }
+
+        [Fact] public void boss1() { fight<Boss1Mediator>(); }
+        [Fact] public void boss2() { fight<Boss2Mediator>(); }
+        [Fact] public void boss4() { fight<Boss4Mediator>(false); }
+        [Fact] public void boss5() { fight<Boss5Mediator>(); }
+        [Fact] public void boss6() { fight<Boss6Mediator>(false); }
+        [Fact] public void boss7() { fight<Boss7Mediator>(); }
+        [Fact]
+        public void boss8()
+        {
+            // Between its three phases Boss8 ignores hits, and a strike would push it off its way.
+            Func<Boss8Mediator, string, bool> flag = (b, name) => (bool)typeof(Boss8Mediator).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(b);
+            fight<Boss8Mediator>(true, b => !flag(b, "isWudi") && !flag(b, "isMoveCenter") && !flag(b, "isSkill1Start"));
+        }
+        [Fact] public void fboss1() { fight<FBoss1Mediator>(); }
+        [Fact] public void fboss2() { fight<FBoss2Mediator>(); }
+        [Fact] public void fboss3() { fight<FBoss3Mediator>(); }
+        [Fact] public void fboss4() { fight<FBoss4Mediator>(); }
+        [Fact] public void fboss5() { fight<FBoss5Mediator>(); }
+        [Fact] public void fboss6() { fight<FBoss6Mediator>(); }
+        [Fact] public void fboss7() { fight<FBoss7Mediator>(); }
+        [Fact] public void fboss8() { fight<FBoss8Mediator>(); }
+    }
+}
