@@ -49,6 +49,7 @@ namespace Example
             PlayerLoop.registerPrefab("eff/jnp", () => attack("jnp", 3, 3));
             PlayerLoop.registerPrefab("rzItem/kuwu", kuwu);
             PlayerLoop.registerPrefab("ui/exitPanel", exitPanel);
+            PlayerLoop.registerPrefab("map/shop", shop);
             string[] bullets = { "bullet1", "Bullet", "bullet2", "Bullet2", "bullet3", "Bullet5", "bullet4", "Bullet4", "bullet5", "Bullet3", "bullet7", "Bullet6", "bullet8", "Bullet8", "bullet9", "Bullet9", "bullet10", "Bullet10", "bullet11", "Bullet11", "bullet12", "Bullet11" };
             for (int i = 0; i < bullets.Length; i += 2)
             {
@@ -241,6 +242,11 @@ namespace Example
             monster.startX = 8;
             monster.endX = 12;
 
+            // The shop door lies flush with the floor at x 3: standing on it and pressing up enters.
+            GameObject door = solid("shop_1", map.transform, 3, -0.05f, 1, 0.1f);
+            CSShopMediator shopDoor = door.AddComponent<CSShopMediator>();
+            shopDoor.showObjArr = new[] { label("up", door.transform, 0, 1.5f, "Up: shop") };
+
             GameObject pickup = solid("hp_1", map.transform, 5, 0.4f, 0.4f, 0.4f);
             pickup.AddComponent<AddHpMediator>().id = 1;
             return map;
@@ -262,6 +268,63 @@ namespace Example
             ui.money_txt = label("money", panel.transform, -900, 360);
             ui.save_txt = label("save", panel.transform, 800, -480, "Saving");
             return panel;
+        }
+
+        /// <summary>
+        /// The skills on sale, in the panel's 16 slots (4 rows, column by column).
+        /// </summary>
+        public static readonly int[] shopSkills = { 0, 1, 3, 20, 12, 14, 4, 17, 22, 2, 16, 15, 6, 8, 9, 10 };
+
+        /// <summary>
+        /// The shop: shop/UI Root/Camera/shopMain (the talk) and .../skill/skillPanel.
+        /// </summary>
+        private static GameObject shop()
+        {
+            GameObject shop = obj("shop");
+            Transform camera = uiRoot(shop.transform);
+            GameObject main = obj("shopMain", camera);
+            main.AddComponent<UIPanel>();
+            ShopMainUIMediator shopMain = main.AddComponent<ShopMainUIMediator>();
+            shopMain.isExit = false;
+            // The hero stays behind on the map, so the shop reads the keys itself.
+            main.AddComponent<HeroControl>().isCtr = true;
+            shopMain.talk = sprite("talk", main.transform);
+            shopMain.head = sprite("head", main.transform, -800, -400);
+            shopMain.name_txt = label("name", main.transform, -600, -350);
+            shopMain.msg_txt = label("msg", main.transform, -600, -420);
+            shopMain.get = sprite("get", main.transform);
+            shopMain.getMsg = label("getMsg", main.transform, 0, 0);
+
+            GameObject panel = obj("skillPanel", obj("skill", camera).transform);
+            panel.AddComponent<UIPanel>().alpha = 0;
+            SkillUIMediator skills = panel.AddComponent<SkillUIMediator>();
+            shopMain.skillPanel = panel;
+            skills.jt = label("jt", panel.transform, 0, 0, "[ ]");
+            skills.btnArr = new GameObject[shopSkills.Length];
+            for (int i = 0; i < shopSkills.Length; i++)
+            {
+                skills.btnArr[i] = skillItem("slot" + i, panel.transform, 300 - 150 * (i / 4), -300 + 150 * (i % 4), shopSkills[i]);
+            }
+            skills.msgIconPanel = skillItem("msgIcon", panel.transform, -600, 300, 0);
+            skills.nameTxt = label("nameTxt", panel.transform, -600, 200);
+            skills.msgTxt = label("msgTxt", panel.transform, -600, 100);
+            skills.moneyTxt = label("moneyTxt", panel.transform, -600, 0);
+            skills.okPanel = obj("okPanel", panel.transform);
+            skills.okPanel.AddComponent<UIPanel>().alpha = 0;
+            label("ask", skills.okPanel.transform, 0, 100, "Leave the shop?");
+            skills.okJt = label("okJt", skills.okPanel.transform, 0, 0, ">");
+            skills.okBtnArr = new[] { label("yes", skills.okPanel.transform, 0, 0, "Leave"), label("no", skills.okPanel.transform, 0, -100, "Stay") };
+            return shop;
+        }
+
+        private static GameObject skillItem(string name, Transform parent, float x, float y, int skillId)
+        {
+            GameObject go = obj(name, parent, x, y);
+            SkillItemMediator item = go.AddComponent<SkillItemMediator>();
+            item.skillId = skillId;
+            item.di = sprite("di", go.transform);
+            item.icon = sprite("icon", go.transform);
+            return go;
         }
 
         /// <summary>
