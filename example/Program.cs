@@ -11,6 +11,7 @@ namespace Example
         {
             Scenes.register();
             PlayerLoop.startScene(args.Length > 0 ? args[0] : "Loading");
+            PlayerLoop.frame();
             Console.WriteLine(Screen.render());
             string line;
             while (!PlayerLoop.quitRequested && (line = Console.ReadLine()) != null)

@@ -14,6 +14,7 @@ namespace Example
             PlayerLoop.registerScene("startCG", startCG);
             PlayerLoop.registerScene("start", start);
             PlayerLoop.registerScene("endCG", endCG);
+            PlayerLoop.registerScene("demo", demo);
             PlayerLoop.registerPrefab("ui/startPanel", startPanel);
             PlayerLoop.registerPrefab("ui/laPanel", laPanel);
             PlayerLoop.registerPrefab("ui/ctrPanel", ctrPanel);
@@ -57,6 +58,17 @@ namespace Example
             StartCGSceneMediator cg = obj("cg", uiRoot()).AddComponent<StartCGSceneMediator>();
             cg.sprite = sprite("sprite", cg.transform);
             cg.txt = label("txt", cg.transform, 0, -400);
+        }
+
+        /// <summary>
+        /// The demo's end screen: one button, "click btn".
+        /// </summary>
+        private static void demo()
+        {
+            Transform camera = uiRoot();
+            Assets.scripts.unitl.Demo demo = obj("demo", camera).AddComponent<Assets.scripts.unitl.Demo>();
+            demo.btn = label("btn", camera, 0, -200, "Get the full game");
+            label("msg", camera, 0, 100, "Thank you for playing the demo");
         }
 
         private static void endCG()

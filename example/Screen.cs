@@ -11,8 +11,9 @@ namespace Example
     public static class Screen
     {
         /// <summary>
-        /// One line of input: key names pressed together for one frame, "hold KEY", "release KEY"
-        /// or "wait N" frames. Returns an error message, or null.
+        /// One line of input: key names pressed together for one frame, "hold KEY", "release KEY",
+        /// "click NAME" (press and release a button) or "wait N" frames. Returns an error message,
+        /// or null.
         /// </summary>
         public static string step(string line)
         {
@@ -27,6 +28,25 @@ namespace Example
                 int n;
                 if (words.Length != 2 || !int.TryParse(words[1], out n)) return "usage: wait N";
                 for (int i = 0; i < n && !PlayerLoop.quitRequested; i++) PlayerLoop.frame();
+                return null;
+            }
+            if (words[0] == "click")
+            {
+                GameObject button = words.Length == 2 ? GameObject.Find(words[1]) : null;
+                UIEventListener listener = button == null ? null : button.GetComponent<UIEventListener>();
+                if (listener == null || listener.onPress == null) return "nothing to click: " + line;
+                try
+                {
+                    listener.onPress(button, true);
+                    listener.onPress(button, false);
+                }
+                catch (Exception e)
+                {
+                    // As in Unity, a script's exception is logged and the game goes on.
+                    PlayerLoop.errors.Add(e);
+                    Console.Error.WriteLine(e);
+                }
+                PlayerLoop.frame();
                 return null;
             }
             bool hold = words[0] == "hold", release = words[0] == "release";

@@ -26,7 +26,8 @@ namespace Assets.scripts.unitl
               // Acts on press-down only; the release call passes false and is ignored.
               if (isDown)
             {
-               Process.Start("https://store.steampowered.com/app/1079040/The_power_of_chaos/");
+               // Shell execute hands the URL to the desktop's opener.
+               Process.Start(new ProcessStartInfo("https://store.steampowered.com/app/1079040/The_power_of_chaos/") { UseShellExecute = true });
                Application.Quit();
             }
         }
