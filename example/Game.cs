@@ -75,6 +75,8 @@ namespace Example
         {
             GameObject go = solid(name, null, 0, 0, w, h);
             go.layer = attackLayer;
+            // A body, so the attack also touches the static switches and floors.
+            go.AddComponent<Rigidbody2D>().isKinematic = true;
             return go;
         }
 
@@ -109,7 +111,8 @@ namespace Example
         private static GameObject kuwu()
         {
             GameObject go = attack("kuwu", 0.4f, 0.1f);
-            go.AddComponent<Rigidbody2D>().gravityScale = 0;
+            go.GetComponent<Rigidbody2D>().isKinematic = false;
+            go.GetComponent<Rigidbody2D>().gravityScale = 0;
             KuwuMediator kuwu = go.AddComponent<KuwuMediator>();
             kuwu.sprite = obj("sprite", go.transform);
             kuwu.sprite.AddComponent<SpriteRenderer>();
@@ -142,9 +145,9 @@ namespace Example
         /// and sprite components the bosses read; each of its GameObject fields (parts, floor,
         /// skill panel) gets a child holding a sprite.
         /// </summary>
-        public static T boss<T>(Transform map, float x, float y) where T : MonoBehaviour
+        public static T boss<T>(Transform map, float x, float y, string name = "boss") where T : MonoBehaviour
         {
-            GameObject go = solid("boss", map, x, y, 1.5f, 3);
+            GameObject go = solid(name, map, x, y, 1.5f, 3);
             go.GetComponent<BoxCollider2D>().offset = new Vector2(0, 1.5f);
             go.AddComponent<SkeletonAnimation>();
             go.AddComponent<Animator>();

@@ -119,8 +119,7 @@ namespace Assets.scripts.mediators
                 isDeath = true;
                 CreatUI.getInstance().creatObj("sounds/bb_hit", transform.parent.parent);
                 CreatUI.getInstance().creatObj("rzItem/m_deathObj", transform.parent).transform.localPosition = transform.localPosition;
-                // Both the "kuwu" and "jnp" hitters are expected to carry a KuwuMediator, which is
-                // told to remove itself.
+                // The kunai is told to remove itself.
                 coll.gameObject.GetComponent<KuwuMediator>().remove();
                 dropItem();
                 Destroy(gameObject);
@@ -130,7 +129,6 @@ namespace Assets.scripts.mediators
                 isDeath = true;
                 CreatUI.getInstance().creatObj("sounds/bb_hit", transform.parent.parent);
                 CreatUI.getInstance().creatObj("rzItem/m_deathObj", transform.parent).transform.localPosition = transform.localPosition;
-                coll.gameObject.GetComponent<KuwuMediator>().remove();
                 dropItem();
                 Destroy(gameObject);
             }

@@ -93,7 +93,6 @@ namespace Assets.scripts.mediators
                 isDeath = true;
                 CreatUI.getInstance().creatObj("sounds/bb_hit", transform.parent.parent);
                 CreatUI.getInstance().creatObj("rzItem/m_deathObj", transform.parent).transform.localPosition = transform.localPosition;
-                coll.gameObject.GetComponent<KuwuMediator>().remove();
                 dropItem();
                 Destroy(gameObject);
             }

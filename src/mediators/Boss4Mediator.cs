@@ -653,8 +653,9 @@ namespace Assets.scripts.mediators
                 {
                     Dispatcher.getInstance().dispatchEvent(GlobalEvent.ACTION_ATTACK_BACK);
                     // A strike counts only when the player's y rotation differs from the boss's,
-                    // so the two must face opposite ways; otherwise it is ignored.
-                    if (GamePorxy.getInstance().myPlyer.transform.eulerAngles.y != transform.eulerAngles.y)
+                    // so the two must face opposite ways, and not during a down attack; otherwise
+                    // it is ignored.
+                    if (GamePorxy.getInstance().myPlyer.transform.eulerAngles.y != transform.eulerAngles.y && !GamePorxy.getInstance().myPlyer.GetComponent<PlayerMediator>().isDownAttack)
                     {
                         hp--;
                     }
@@ -662,7 +663,7 @@ namespace Assets.scripts.mediators
                 else if (second == "kuwu")
                 {
                     coll.gameObject.GetComponent<KuwuMediator>().remove(null);
-                    if (coll.transform.eulerAngles.y != transform.eulerAngles.y && !GamePorxy.getInstance().myPlyer.GetComponent<PlayerMediator>().isDownAttack)
+                    if (coll.transform.eulerAngles.y != transform.eulerAngles.y)
                     {
                         hp--;
                     }

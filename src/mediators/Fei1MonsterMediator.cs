@@ -115,9 +115,11 @@ namespace Assets.scripts.mediators
                 CreatUI.getInstance().creatObj("sounds/bb_hit", transform.parent.parent);
                 GameObject p = (GameObject)CreatUI.getInstance().creatObj("rzItem/m_deathObj", transform.parent);
                 p.transform.localPosition = transform.localPosition;
-                // Assumes every "kuwu" or "jnp" object has a KuwuMediator, because remove is
-                // called on it without a check.
-                coll.gameObject.GetComponent<KuwuMediator>().remove();
+                // Only the kunai carries a KuwuMediator.
+                if (tmp[0] == "kuwu")
+                {
+                    coll.gameObject.GetComponent<KuwuMediator>().remove();
+                }
                 dropItem();
                 Destroy(gameObject);
             }

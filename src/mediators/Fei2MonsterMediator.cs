@@ -198,7 +198,11 @@ namespace Assets.scripts.mediators
                 CreatUI.getInstance().creatObj("sounds/bb_hit", transform.parent.parent);
                 GameObject p = (GameObject)CreatUI.getInstance().creatObj("rzItem/m_deathObj", transform.parent);
                 p.transform.localPosition = transform.localPosition;
-                coll.gameObject.GetComponent<KuwuMediator>().remove();
+                // Only the kunai carries a KuwuMediator.
+                if (tmp[0] == "kuwu")
+                {
+                    coll.gameObject.GetComponent<KuwuMediator>().remove();
+                }
                 dropItem();
                 Destroy(gameObject);
             }

@@ -7,11 +7,14 @@ using System.Linq;
 
 namespace UnityEngine
 {
+    [Flags]
     public enum RigidbodyConstraints2D
     {
         None = 0,
         FreezePositionX = 1,
-        FreezePositionY = 2
+        FreezePositionY = 2,
+        FreezeRotation = 4,
+        FreezeAll = 7
     }
 
     public class Rigidbody2D : Component
@@ -21,6 +24,10 @@ namespace UnityEngine
         public float gravityScale { get; set; } = 1;
         public float mass { get; set; } = 1;
         public RigidbodyConstraints2D constraints { get; set; }
+        /// <summary>
+        /// Moved only by its scripts: no gravity, never pushed, but it pushes and touches.
+        /// </summary>
+        public bool isKinematic { get; set; }
 
         public void AddForce(Vector2 force)
         {
@@ -175,7 +182,7 @@ namespace UnityEngine
             foreach (GameObject go in PlayerLoop.objects.ToList())
             {
                 Rigidbody2D rb = go.GetComponent<Rigidbody2D>();
-                if (rb == null || rb.sleeping || !go.activeInHierarchy) continue;
+                if (rb == null || rb.sleeping || rb.isKinematic || !go.activeInHierarchy) continue;
                 Vector2 v = rb.velocity;
                 v.y -= 9.81f * rb.gravityScale * dt;
                 if ((rb.constraints & RigidbodyConstraints2D.FreezePositionX) != 0) v.x = 0;
@@ -188,13 +195,16 @@ namespace UnityEngine
             foreach (Collider2D a in solid)
             {
                 Rigidbody2D rb = a.body;
-                if (rb == null) continue;
+                if (rb == null || rb.isKinematic) continue;
+                bool freezeX = (rb.constraints & RigidbodyConstraints2D.FreezePositionX) != 0;
+                bool freezeY = (rb.constraints & RigidbodyConstraints2D.FreezePositionY) != 0;
                 foreach (Collider2D b in solid)
                 {
                     float dx, dy;
                     int sx, sy;
                     if (b.body == rb || ignores(a, b) || !overlap(a, b, 0, out dx, out dy, out sx, out sy)) continue;
                     Vector2 v = rb.velocity;
+                    if (Math.Abs(dx) < Math.Abs(dy) ? freezeX : freezeY) continue;
                     if (Math.Abs(dx) < Math.Abs(dy))
                     {
                         rb.transform.position += new Vector3(dx, 0, 0);
