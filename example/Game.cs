@@ -60,7 +60,7 @@ namespace Example
             PlayerLoop.registerPrefab("cs/skillQiu", () => projectile("skillQiu", typeof(Bullet7Mediator)));
             PlayerLoop.registerPrefab("m/boss8/boss8_skill1", () => projectile("mdg", typeof(SkillBoss8Mediator)));
             PlayerLoop.registerPrefab("rzItem/feidie", () => projectile("mdg", typeof(FeidieMediator)));
-            PlayerLoop.registerPrefab("rzItem/shitou", () => projectile("shitou", typeof(ZLWMediator)));
+            PlayerLoop.registerPrefab("rzItem/shitou", stone);
             PlayerLoop.registerPrefab("rzItem/jg", () => projectile("jg", typeof(JGMediator)));
             for (int i = 1; i <= 3; i++)
             {
@@ -94,6 +94,18 @@ namespace Example
             {
                 cam.SetValue(script, (LayerMask)(1 << camLayer));
             }
+            return go;
+        }
+
+        /// <summary>
+        /// The falling stone: a round body that ZLWMediator holds still, shakes, then drops.
+        /// </summary>
+        private static GameObject stone()
+        {
+            GameObject go = obj("shitou");
+            go.AddComponent<CircleCollider2D>();
+            go.AddComponent<Rigidbody2D>();
+            go.AddComponent<ZLWMediator>();
             return go;
         }
 

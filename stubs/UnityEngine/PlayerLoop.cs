@@ -89,20 +89,12 @@ namespace UnityEngine
             Time.unscaledDeltaTime = frameTime;
             Time.deltaTime = frameTime * Time.timeScale;
 
-            List<Behaviour> list = behaviours.ToList();
-            foreach (Behaviour b in list)
-            {
-                if (b is MonoBehaviour m && !m.started && isActive(b))
-                {
-                    m.started = true;
-                    send(b, "Start");
-                }
-            }
-
+            startPending();
             fixedTime += Time.deltaTime;
             while (Time.timeScale > 0 && fixedTime >= Time.fixedDeltaTime - 1e-5f)
             {
                 fixedTime -= Time.fixedDeltaTime;
+                startPending();
                 foreach (Behaviour b in behaviours.ToList())
                 {
                     if (b is MonoBehaviour m && m.started && isActive(b)) send(b, "FixedUpdate");
@@ -110,6 +102,7 @@ namespace UnityEngine
                 Physics2D.step(Time.fixedDeltaTime);
             }
 
+            startPending();
             foreach (Behaviour b in behaviours.ToList())
             {
                 if (b is MonoBehaviour m && m.started && isActive(b)) send(b, "Update");
@@ -118,6 +111,28 @@ namespace UnityEngine
             Input.endFrame();
             flushDestroy();
             switchScene();
+        }
+
+        /// <summary>
+        /// Start runs before a behaviour's first FixedUpdate, physics step or Update, including
+        /// for objects that other Starts create.
+        /// </summary>
+        private static void startPending()
+        {
+            bool started = true;
+            while (started)
+            {
+                started = false;
+                foreach (Behaviour b in behaviours.ToList())
+                {
+                    if (b is MonoBehaviour m && !m.started && isActive(b))
+                    {
+                        m.started = true;
+                        started = true;
+                        send(b, "Start");
+                    }
+                }
+            }
         }
 
         private static bool isActive(Behaviour b)

@@ -1,0 +1,74 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using Assets.scripts.ievent;
+using Assets.scripts.mediators;
+using Example;
+using UnityEngine;
+using Xunit;
+using static Tests.World;
+
+namespace Tests
+{
+    public class EnemyTests
+    {
+        /// <summary>
+        /// An enemy at (x, y) on the map, patrolling 2 units either side as its prefab would set.
+        /// </summary>
+        public static MonoBehaviour place(Type type, float x, float y = 0)
+        {
+            MethodInfo boss = typeof(Scenes).GetMethod("boss").MakeGenericMethod(type);
+            MonoBehaviour enemy = (MonoBehaviour)boss.Invoke(null, new object[] { map, x, y, "m_1" });
+            foreach (FieldInfo field in type.GetFields())
+            {
+                if (field.Name == "startPos") field.SetValue(enemy, new Vector3(x - 2, y, 0));
+                if (field.Name == "endPos") field.SetValue(enemy, new Vector3(x + 2, y, 0));
+                if (field.Name == "startX") field.SetValue(enemy, x - 2);
+                if (field.Name == "endX") field.SetValue(enemy, x + 2);
+            }
+            return enemy;
+        }
+
+        /// <summary>
+        /// Special strikes on the object until it is gone.
+        /// </summary>
+        public static void strike(MonoBehaviour target, int tries = 30)
+        {
+            for (int i = 0; i < tries && target != null; i++)
+            {
+                GameObject jnp = CreatUI.getInstance().creatObj("eff/jnp", map);
+                jnp.name = "jnp_1";
+                jnp.transform.position = target.transform.position + new Vector3(0, 0.5f, 0);
+                run(2);
+                UnityEngine.Object.Destroy(jnp);
+                run(8);
+            }
+        }
+
+        public static readonly Type[] enemies =
+        {
+            typeof(MoveMonsterMediator), typeof(RunMonsterMediator), typeof(GunMonsterMediator), typeof(Gun2MonsterMediator),
+            typeof(Gun3MonsterMediator), typeof(Gun4MonsterMediator), typeof(Gun5MonsterMediator), typeof(Gun6MonsterMediator),
+            typeof(AGMonsterMediator), typeof(AGJumpMonsterMediator), typeof(Fei1MonsterMediator), typeof(Fei2MonsterMediator),
+            typeof(FMonster1Mediator), typeof(FMonster2Mediator), typeof(FMonster3Mediator), typeof(FMonster4Mediator),
+            typeof(FMonster5Mediator), typeof(FMonster6Mediator), typeof(FMonster7Mediator), typeof(FMonster8Mediator),
+            typeof(FMonster9Mediator), typeof(FMonster10Mediator), typeof(FMonster11Mediator), typeof(FMonster12Mediator),
+        };
+
+        [Fact]
+        public void everyEnemyActsNearTheHeroAndDiesToTheSpecialStrike()
+        {
+            foreach (Type type in enemies)
+            {
+                inGame();
+                hero.isWudi = true;
+                MonoBehaviour enemy = place(type, 5);
+                run(300);
+                Assert.True(enemy != null, type.Name + " is gone before the strike");
+                strike(enemy);
+                Assert.True(enemy == null, type.Name + " survived");
+                Assert.True(PlayerLoop.errors.Count == 0, type.Name + ": " + string.Join("\n", PlayerLoop.errors));
+            }
+        }
+    }
+}
