@@ -70,5 +70,19 @@ namespace Tests
                 Assert.True(PlayerLoop.errors.Count == 0, type.Name + ": " + string.Join("\n", PlayerLoop.errors));
             }
         }
+
+        [Fact]
+        public void theTurretTheSaucerSpawnerAndTheShakingStoneRun()
+        {
+            foreach (Type type in new[] { typeof(PaotaiMediator), typeof(CreatFeidieMediator), typeof(ZLW2Mediator) })
+            {
+                inGame();
+                hero.isWudi = true;
+                place(type, 6, 3);
+                run(600);
+                Assert.True(PlayerLoop.errors.Count == 0, type.Name + ": " + string.Join("\n", PlayerLoop.errors));
+                Assert.True(type != typeof(CreatFeidieMediator) || find<FeidieMediator>() != null);
+            }
+        }
     }
 }

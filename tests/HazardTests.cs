@@ -112,3 +112,46 @@ namespace Tests
         }
     }
 }
+
+namespace Tests
+{
+    public class PlatformTests
+    {
+        [Fact]
+        public void platformsCarryTheHeroAndMoveWhenStruck()
+        {
+            inGame();
+            GameObject floor = Scenes.solid("floor_move", map, 6, 2.75f, 2, 0.5f);
+            MoveFloorMediator moving = floor.AddComponent<MoveFloorMediator>();
+            moving.startPos = new Vector3(6, 2.75f, 0);
+            moving.endPos = new Vector3(12, 2.75f, 0);
+            hero.transform.localPosition = new Vector3(6, 4, 0);
+            run(60);
+            Assert.Equal(floor.transform, hero.transform.parent);
+            float gap = hero.transform.position.x - floor.transform.position.x;
+            run(60);
+            Assert.True(floor.transform.position.x > 7);
+            Assert.Equal(gap, hero.transform.position.x - floor.transform.position.x, 1);
+
+            inGame();
+            AttackFloorMediator struck = Scenes.solid("floor_attack", map, 3, 0.5f, 0.5f, 1).AddComponent<AttackFloorMediator>();
+            struck.startPos = new Vector3(3, 0.5f, 0);
+            struck.endPos = new Vector3(3, 3, 0);
+            Scenes.parts(struck);
+            hero.transform.localPosition = new Vector3(2, 0, 0);
+            run(10);
+            Assert.Equal(0.5f, struck.transform.position.y, 1);
+            press("LeftControl", 180);
+            Assert.Equal(3f, struck.transform.position.y, 1);
+
+            MoveDiciMediator wall = Scenes.obj("dici_move", map, -1, 0).AddComponent<MoveDiciMediator>();
+            wall.startPosX = 4;
+            run(30);
+            Assert.Equal(-1f, wall.transform.position.x, 1);
+            hero.transform.localPosition = new Vector3(4.5f, 0, 0);
+            run(30);
+            Assert.True(wall.transform.position.x > 0);
+            Assert.Empty(PlayerLoop.errors);
+        }
+    }
+}
