@@ -7,6 +7,18 @@ namespace Tests
 {
     public class TitleTests
     {
+        /// <summary>
+        /// The controls screen, ready for input.
+        /// </summary>
+        private static void toControls()
+        {
+            toTitle();
+            press("DownArrow");
+            press("Return");
+            runUntil("Save and back");
+            run(60);
+        }
+
         [Fact]
         public void bootsThroughTheIntroToTheMainMenu()
         {
@@ -46,11 +58,7 @@ namespace Tests
         [Fact]
         public void aReboundKeyIsSavedAndKeptAfterARestart()
         {
-            toTitle();
-            press("DownArrow");
-            press("Return");
-            runUntil("Save and back");
-            run(60);
+            toControls();
             press("DownArrow");
             press("Return", 10);
             Assert.Contains("Press a key", screen);
@@ -73,11 +81,7 @@ namespace Tests
         [Fact]
         public void aKeyTakenTwiceMustBeReboundBeforeSaving()
         {
-            toTitle();
-            press("DownArrow");
-            press("Return");
-            runUntil("Save and back");
-            run(60);
+            toControls();
             press("DownArrow");
             press("Return", 10);
             press("DownArrow");
@@ -99,11 +103,7 @@ namespace Tests
         [Fact]
         public void theMusicToggleIsSaved()
         {
-            toTitle();
-            press("DownArrow");
-            press("Return");
-            runUntil("Save and back");
-            run(60);
+            toControls();
             press("Return");
             Assert.Contains("Music  *  Off", screen);
             Assert.Equal(0, PlayerPrefs.GetInt("isMusic", 1));
