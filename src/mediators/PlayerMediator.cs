@@ -29,7 +29,6 @@ namespace Assets.scripts.mediators
         protected override void init()
         {
             base.init();
-            nowSpeed = 4.2f;
             Dispatcher.getInstance().addEventListener(GlobalEvent.ACTION_ATTACK_BACK, attackBackHandler);
             Dispatcher.getInstance().addEventListener(GlobalEvent.TIME_SUB, timeSubHandler);
             GamePorxy.getInstance().px = transform.localPosition.x;
