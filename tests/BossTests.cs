@@ -30,7 +30,7 @@ namespace Tests
             }
             if (boss is Boss2Mediator boss2)
             {
-                boss2.floor = map.Find("floor_1").gameObject;
+                boss2.floor = GameObject.Find(map.name + "/floor_1");
             }
             if (boss is Boss8Mediator boss8)
             {
@@ -48,12 +48,7 @@ namespace Tests
                     run(10);
                     continue;
                 }
-                GameObject jnp = CreatUI.getInstance().creatObj("eff/jnp", map);
-                jnp.name = "jnp_1";
-                jnp.transform.position = boss.transform.position + new Vector3(0, 1, 0);
-                run(2);
-                UnityEngine.Object.Destroy(jnp);
-                run(8);
+                EnemyTests.strikeOnce(boss, 1);
             }
             Assert.True(dead, typeof(T).Name + " did not die " + string.Join("\n", PlayerLoop.errors));
             Assert.Equal(bossDeath ? 101 : -1, scene.csMapIdArr[1]);

@@ -36,13 +36,21 @@ namespace Tests
         {
             for (int i = 0; i < tries && target != null; i++)
             {
-                GameObject jnp = CreatUI.getInstance().creatObj("eff/jnp", map);
-                jnp.name = "jnp_1";
-                jnp.transform.position = target.transform.position + new Vector3(0, 0.5f, 0);
-                run(2);
-                UnityEngine.Object.Destroy(jnp);
-                run(8);
+                strikeOnce(target, 0.5f);
             }
+        }
+
+        /// <summary>
+        /// One special strike at the target, height above its feet, over ten frames.
+        /// </summary>
+        public static void strikeOnce(MonoBehaviour target, float height)
+        {
+            GameObject jnp = CreatUI.getInstance().creatObj("eff/jnp", map);
+            jnp.name = "jnp_1";
+            jnp.transform.position = target.transform.position + new Vector3(0, height, 0);
+            run(2);
+            UnityEngine.Object.Destroy(jnp);
+            run(8);
         }
 
         public static readonly Type[] enemies =

@@ -245,9 +245,10 @@ namespace UnityEngine
         }
     }
 
+
+
     public class AsyncOperation
     {
-        public bool isDone { get { return true; } }
     }
 
     public class Camera : Behaviour
@@ -332,10 +333,6 @@ namespace UnityEngine.SceneManagement
             return new AsyncOperation();
         }
 
-        public static void LoadScene(string sceneName)
-        {
-            PlayerLoop.loadScene(sceneName);
-        }
     }
 }
 

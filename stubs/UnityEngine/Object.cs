@@ -2,7 +2,6 @@
 // for this project. Unity itself is not rebuilt: only what src/ calls and what the host needs.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -227,18 +226,6 @@ namespace UnityEngine
         {
             get { return _parent; }
             set { SetParent(value, true); }
-        }
-
-        public int childCount { get { return children.Count; } }
-
-        public Transform GetChild(int index)
-        {
-            return children[index];
-        }
-
-        public Transform Find(string childName)
-        {
-            return children.FirstOrDefault(c => c.gameObject.name == childName);
         }
 
         public void SetParent(Transform value, bool worldPositionStays)
