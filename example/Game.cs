@@ -21,7 +21,12 @@ namespace Example
         /// The hero's attacks pass through the hero and each other.
         /// </summary>
         public const int attackLayer = 8;
+        /// <summary>
+        /// Enemy shots pass through the enemies and each other; deflected, they move to layer 8.
+        /// </summary>
+        public const int shotLayer = 9;
         public const int heroLayer = 10;
+        public const int enemyLayer = 11;
 
         private static void registerGame()
         {
@@ -45,7 +50,11 @@ namespace Example
                 string name = "player" + i;
                 PlayerLoop.registerPrefab("rzItem/" + name, () => hero(name));
             }
-            PlayerLoop.registerPrefab("eff/dg", () => attack("dg", 1.2f, 1).AddComponent<DaoguangMediator>().gameObject);
+            // The slash serves the hero (dg_1) and the enemies (mdg_1), so it touches the hero too.
+            PlayerLoop.registerPrefab("eff/dg", () => effect("dg", 1.2f, 1, 0).AddComponent<DaoguangMediator>().gameObject);
+            PlayerLoop.registerPrefab("eff/jump", () => effect("jump", 1.5f, 0.5f, 0));
+            // Placed 6 ahead of FMonster12 and turned against it; the shaft reaches back to it.
+            PlayerLoop.registerPrefab("eff/changmao", () => effect("changmao", 0.8f, 0.3f, 1.5f));
             PlayerLoop.registerPrefab("eff/jnp", () => attack("jnp", 3, 3));
             PlayerLoop.registerPrefab("rzItem/kuwu", kuwu);
             PlayerLoop.registerPrefab("ui/exitPanel", exitPanel);
@@ -69,14 +78,26 @@ namespace Example
             }
             Physics2D.IgnoreLayerCollision(attackLayer, heroLayer);
             Physics2D.IgnoreLayerCollision(attackLayer, attackLayer);
+            Physics2D.IgnoreLayerCollision(shotLayer, enemyLayer);
+            Physics2D.IgnoreLayerCollision(shotLayer, shotLayer);
+        }
+
+        /// <summary>
+        /// A blow's box, offset forward by x; its kinematic body also touches the static switches
+        /// and floors, and pushes nobody.
+        /// </summary>
+        private static GameObject effect(string name, float w, float h, float x)
+        {
+            GameObject go = solid(name, null, 0, 0, w, h);
+            go.GetComponent<BoxCollider2D>().offset = new Vector2(x, 0);
+            go.AddComponent<Rigidbody2D>().isKinematic = true;
+            return go;
         }
 
         private static GameObject attack(string name, float w, float h)
         {
-            GameObject go = solid(name, null, 0, 0, w, h);
+            GameObject go = effect(name, w, h, 0);
             go.layer = attackLayer;
-            // A body, so the attack also touches the static switches and floors.
-            go.AddComponent<Rigidbody2D>().isKinematic = true;
             return go;
         }
 
@@ -86,6 +107,7 @@ namespace Example
         private static GameObject projectile(string name, System.Type type)
         {
             GameObject go = solid(name, null, 0, 0, 0.3f, 0.3f);
+            go.layer = shotLayer;
             go.AddComponent<Rigidbody2D>().gravityScale = 0;
             go.AddComponent<SpriteRenderer>();
             Component script = go.AddComponent(type);
@@ -160,6 +182,7 @@ namespace Example
         public static T boss<T>(Transform map, float x, float y, string name = "boss") where T : MonoBehaviour
         {
             GameObject go = solid(name, map, x, y, 1.5f, 3);
+            go.layer = enemyLayer;
             go.GetComponent<BoxCollider2D>().offset = new Vector2(0, 1.5f);
             go.AddComponent<SkeletonAnimation>();
             go.AddComponent<Animator>();
@@ -250,6 +273,7 @@ namespace Example
             sceneMediator.jgObj.GetComponent<UISprite>().alpha = 0;
 
             GameObject walker = solid("m_1", map.transform, 10, 0.5f, 0.6f, 1);
+            walker.layer = enemyLayer;
             walker.GetComponent<BoxCollider2D>().offset = new Vector2(0, 0);
             walker.AddComponent<SkeletonAnimation>();
             walker.AddComponent<Rigidbody2D>();

@@ -60,6 +60,19 @@ namespace Tests
         [Fact] public void boss1() { fight<Boss1Mediator>(); }
         [Fact] public void boss2() { fight<Boss2Mediator>(); }
         [Fact] public void boss4() { fight<Boss4Mediator>(false); }
+        [Fact]
+        public void boss4WaitsForTheFirstTalkThenAttacks()
+        {
+            inGame(12);
+            Scenes.boss<Boss4Mediator>(map, 6, 0);
+            run(600);
+            Assert.Equal(4, GamePorxy.getInstance().heroVO.hp);
+            Dispatcher.getInstance().dispatchEvent(GlobalEvent.JUQING_RUN);
+            run(900);
+            Assert.True(GamePorxy.getInstance().heroVO.hp < 4);
+            Assert.Empty(PlayerLoop.errors);
+        }
+
         [Fact] public void boss5() { fight<Boss5Mediator>(); }
         [Fact] public void boss6() { fight<Boss6Mediator>(false); }
         [Fact] public void boss7() { fight<Boss7Mediator>(); }

@@ -39,6 +39,12 @@ namespace Tests
             Assert.Equal(1, timeSub);
             Assert.Equal(8, bullet.gameObject.layer);
             Assert.True(bullet.transform.position.x > 3);
+
+            // Sent back, it hurts the walker on its way.
+            MoveMonsterMediator walker = find<MoveMonsterMediator>();
+            run(90);
+            Assert.True(bullet == null);
+            Assert.True(walker == null || (int)typeof(ObjBaseMediator).GetField("hp", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(walker) < 3);
         }
 
         [Fact]
@@ -84,8 +90,15 @@ namespace Tests
             press("LeftControl", 30);
             Assert.Equal(74, hp.GetValue(boss));
 
-            hero.isDownAttack = true;
+            GamePorxy.getInstance().heroVO.isDownAttack = true;
+            hero.transform.localPosition = new Vector3(5.1f, 1.5f, 0);
+            run(2);
+            int touches = 0;
+            Dispatcher.getInstance().addEventListener(GlobalEvent.ACTION_ATTACK_BACK, e => touches++);
+            press("hold DownArrow");
             press("LeftControl", 30);
+            press("release DownArrow");
+            Assert.True(touches > 0);
             Assert.Equal(74, hp.GetValue(boss));
 
             GamePorxy.getInstance().heroVO.isKuwu = true;

@@ -79,6 +79,33 @@ namespace Tests
             }
         }
 
+        /// <summary>
+        /// The blow (a "mdg" object the hero remembers) or the shot lands, from either side, and
+        /// the attacker stays within reach of its patrol.
+        /// </summary>
+        [Fact]
+        public void meleeBlowsAndShotsHurtTheHeroWhileTheirOwnersKeepTheirPatrol()
+        {
+            FieldInfo blow = typeof(ObjBaseMediator).GetField("mdg", BindingFlags.NonPublic | BindingFlags.Instance);
+            foreach (Type type in new[] { typeof(FMonster1Mediator), typeof(FMonster3Mediator), typeof(FMonster12Mediator), typeof(GunMonsterMediator) })
+            {
+                foreach (float side in new[] { -1f, 1f })
+                {
+                    inGame();
+                    UnityEngine.Object.Destroy(find<MoveMonsterMediator>().gameObject);
+                    MonoBehaviour enemy = place(type, 10);
+                    hero.transform.localPosition = new Vector3(10 + side * (type == typeof(GunMonsterMediator) ? 5 : 1.2f), 0, 0);
+                    int hits = 0;
+                    Dispatcher.getInstance().addEventListener(GlobalEvent.CHANGE_HP, e => hits++);
+                    run(200);
+                    Assert.True(hits > 0, type.Name + " from " + side);
+                    Assert.True(type == typeof(GunMonsterMediator) || ((GameObject)blow.GetValue(hero)).name == "mdg_1", type.Name);
+                    Assert.InRange(enemy.transform.position.x, 7.5f, 12.5f);
+                    Assert.True(PlayerLoop.errors.Count == 0, type.Name + ": " + string.Join("\n", PlayerLoop.errors));
+                }
+            }
+        }
+
         [Fact]
         public void theTurretTheSaucerSpawnerAndTheShakingStoneRun()
         {

@@ -303,6 +303,11 @@ namespace Assets.scripts.mediators
             if (talkNum == 1)
             {
                 Dispatcher.getInstance().dispatchEvent(GlobalEvent.BOSS_RUN, 0);
+                Boss4Mediator boss4 = transform.parent.GetComponentInChildren<Boss4Mediator>();
+                if (boss4 != null)
+                {
+                    boss4.run();
+                }
                 Boss8Mediator boss8 = transform.parent.GetComponentInChildren<Boss8Mediator>();
                 if (boss8 != null)
                 {

@@ -187,8 +187,8 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Position only: a child's position is its parent's position plus its localPosition; parent
-    /// rotation and scale are not applied.
+    /// A child's position is its parent's position plus its localPosition, turned by the parent's
+    /// y angle (a parent facing left mirrors its children); parent scale is not applied.
     /// </summary>
     public class Transform : Component
     {
@@ -215,8 +215,8 @@ namespace UnityEngine
 
         public Vector3 position
         {
-            get { return _parent == null ? localPosition : _parent.position + localPosition; }
-            set { localPosition = _parent == null ? value : value - _parent.position; }
+            get { return _parent == null ? localPosition : _parent.position + rotate(localPosition, 1, _parent.eulerAngles.y); }
+            set { localPosition = _parent == null ? value : rotate(value - _parent.position, 1, -_parent.eulerAngles.y); }
         }
 
         /// <summary>

@@ -25,7 +25,7 @@ namespace UnityEngine
         public float mass { get; set; } = 1;
         public RigidbodyConstraints2D constraints { get; set; }
         /// <summary>
-        /// Moved only by its scripts: no gravity, never pushed, but it pushes and touches.
+        /// Moved only by its scripts: no gravity; it neither pushes nor is pushed, it only touches.
         /// </summary>
         public bool isKinematic { get; set; }
 
@@ -202,7 +202,7 @@ namespace UnityEngine
                 {
                     float dx, dy;
                     int sx, sy;
-                    if (b.body == rb || ignores(a, b) || !overlap(a, b, 0, out dx, out dy, out sx, out sy)) continue;
+                    if (b.body == rb || (b.body != null && b.body.isKinematic) || ignores(a, b) || !overlap(a, b, 0, out dx, out dy, out sx, out sy)) continue;
                     Vector2 v = rb.velocity;
                     if (Math.Abs(dx) < Math.Abs(dy) ? freezeX : freezeY) continue;
                     if (Math.Abs(dx) < Math.Abs(dy))
