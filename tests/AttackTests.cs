@@ -36,6 +36,33 @@ namespace Tests
             Assert.Equal(6, shakes);
         }
 
+        /// <summary>
+        /// Two attacks 0.12 s apart: the plain slash is still out and the second is lost, the
+        /// quick one is over and strikes again. Only the long slash reaches a walker 2.2 away.
+        /// </summary>
+        [Fact]
+        public void theQuickSlashStrikesAgainSoonerAndTheLongSlashReachesFurther()
+        {
+            FieldInfo hp = typeof(ObjBaseMediator).GetField("hp", BindingFlags.NonPublic | BindingFlags.Instance);
+            foreach (bool skill in new[] { false, true })
+            {
+                inGame();
+                GamePorxy.getInstance().heroVO.isAttackSpeed = skill;
+                MoveMonsterMediator walker = find<MoveMonsterMediator>();
+                hero.transform.localPosition = new Vector3(walker.transform.position.x - 1.2f, 0, 0);
+                press("LeftControl", 7);
+                press("LeftControl", 20);
+                Assert.Equal(skill ? 1 : 2, (int)hp.GetValue(walker));
+
+                inGame();
+                GamePorxy.getInstance().heroVO.isLongAttack = skill;
+                walker = find<MoveMonsterMediator>();
+                hero.transform.localPosition = new Vector3(walker.transform.position.x - 2.2f, 0, 0);
+                press("LeftControl", 20);
+                Assert.Equal(skill ? 2 : 3, (int)hp.GetValue(walker));
+            }
+        }
+
         [Fact]
         public void theKunaiSticksInAFloorAndTheHeroTeleportsToIt()
         {

@@ -111,6 +111,41 @@ namespace Tests
             Assert.Equal(4, GamePorxy.getInstance().heroVO.hp);
         }
 
+        /// <summary>
+        /// Rest: arriving in a map, a save point, heals only with the skill.
+        /// </summary>
+        [Fact]
+        public void restHealsAtTheNextSavePoint()
+        {
+            inGame(5);
+            foreach (bool skill in new[] { false, true })
+            {
+                GamePorxy.getInstance().skillIdArr[12] = skill ? 1 : 0;
+                GamePorxy.getInstance().initSkillData();
+                GamePorxy.getInstance().heroVO.hp = 1;
+                hero.transform.localPosition = new Vector3(19.6f, 0, 0);
+                run(120);
+                Assert.Equal(skill ? 4 : 1, GamePorxy.getInstance().heroVO.hp);
+                Assert.Equal(skill ? 4 : 1, PlayerPrefs.GetInt("save0_hp"));
+            }
+        }
+
+        /// <summary>
+        /// Last stand: the first deadly blow on a map leaves 1 hp; the next one kills.
+        /// </summary>
+        [Fact]
+        public void lastStandSurvivesOneDeadlyBlow()
+        {
+            inGame();
+            GamePorxy.getInstance().heroVO.isSubDeath = true;
+            hero.subHp(4);
+            Assert.Equal(1, GamePorxy.getInstance().heroVO.hp);
+            Assert.False(hero.isDeath);
+            run(70);
+            hero.subHp(1);
+            Assert.True(hero.isDeath);
+        }
+
         [Fact]
         public void aPortalLeadsToTheNextMapThroughTheChapterCard()
         {

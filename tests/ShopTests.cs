@@ -1,3 +1,4 @@
+using System.Linq;
 using Assets.scripts.mediators;
 using UnityEngine;
 using Xunit;
@@ -57,6 +58,43 @@ namespace Tests
             float y = hero.transform.position.y;
             press("hold Space", 20);
             Assert.True(hero.transform.position.y > y + 1);
+        }
+
+        /// <summary>
+        /// Map 401's shop gives the special strike on the first visit, which the save keeps and
+        /// which opens map 800's way on; the next visit only greets.
+        /// </summary>
+        [Fact]
+        public void aChapterShopGivesItsSkillOnceAndSavesIt()
+        {
+            inGame(401);
+            GamePorxy.getInstance().skillIdArr[3] = 1;
+            hero.transform.localPosition = new Vector3(3, 0, 0);
+            run(10);
+            press("UpArrow");
+            runUntil("You are ready for the special strike.");
+            for (int i = 0; i < 10; i++) press("Space", 10);
+            Assert.Contains("You learned the special strike!", screen);
+            run(150);
+            Assert.Contains(GamePorxy.getInstance().getLanguage()["skillMsg17"], screen);
+            run(250);
+            Assert.False(PlayerLoop.allObjects.Select(o => o.GetComponent<SkillItemMediator>()).First(item => item != null && item.skillId == 17).isLock);
+
+            leave();
+            Assert.Equal("True,True,True,True,True,True,False", PlayerPrefs.GetString("save0_locks"));
+            Assert.Equal("1", PlayerPrefs.GetString("save0_skillIdArr").Split(',')[17]);
+            hero.transform.localPosition = new Vector3(3, 0, 0);
+            run(10);
+            press("UpArrow");
+            runUntil("Welcome, traveller.");
+            for (int i = 0; i < 10; i++) press("Space", 10);
+            run(60);
+            Assert.DoesNotContain("You learned", screen);
+
+            GamePorxy.getInstance().mapId = 800;
+            PlayerLoop.startScene("game");
+            run(60);
+            Assert.Equal(801, find<SceneMediator>().csMapIdArr[1]);
         }
 
         [Fact]

@@ -25,6 +25,10 @@ namespace Assets.scripts.mediators
         /// Seconds the attack key has been held, or -1.
         /// </summary>
         private float attackHold = -1;
+        /// <summary>
+        /// Last stand has saved the hero on this map.
+        /// </summary>
+        private bool isSubDeathUsed;
 
         protected override void init()
         {
@@ -33,6 +37,12 @@ namespace Assets.scripts.mediators
             Dispatcher.getInstance().addEventListener(GlobalEvent.TIME_SUB, timeSubHandler);
             GamePorxy.getInstance().px = transform.localPosition.x;
             GamePorxy.getInstance().py = transform.localPosition.y;
+            // Rest: each arrival is a save point, and it heals.
+            if (GamePorxy.getInstance().heroVO.isSaveHF)
+            {
+                GamePorxy.getInstance().heroVO.hp = GamePorxy.getInstance().heroVO.maxHp;
+                Dispatcher.getInstance().dispatchEvent(GlobalEvent.CHANGE_HP);
+            }
             GamePorxy.getInstance().saveGame();
         }
 
@@ -134,7 +144,8 @@ namespace Assets.scripts.mediators
         }
 
         /// <summary>
-        /// The slash "dg_1", which DaoguangMediator keeps at offset from the hero.
+        /// The slash "dg_1", which DaoguangMediator keeps at offset from the hero: twice as long
+        /// with the long slash, over in half the time with the quick slash.
         /// </summary>
         private void slashAttack(Vector3 offset)
         {
@@ -145,13 +156,18 @@ namespace Assets.scripts.mediators
             isAttack = true;
             slash = CreatUI.getInstance().creatObj("eff/dg", transform.parent);
             slash.name = "dg_1";
+            if (GamePorxy.getInstance().heroVO.isLongAttack)
+            {
+                slash.transform.localScale = new Vector3(2, 1, 1);
+                offset.x *= 2;
+            }
             slash.transform.eulerAngles = transform.eulerAngles;
             slash.GetComponent<DaoguangMediator>().Offset = offset;
             slash.transform.localPosition = transform.localPosition + offset;
             CreatUI.getInstance().creatObj("sounds/bb_attack", transform.parent.parent);
             animation.state.SetAnimation(0, "attack1", false);
             previousState = PlayerStates.hit;
-            invoke(attackOverHandler, 0.2f);
+            invoke(attackOverHandler, GamePorxy.getInstance().heroVO.isAttackSpeed ? 0.1f : 0.2f);
         }
 
         private void attackOverHandler(object obj)
@@ -271,6 +287,12 @@ namespace Assets.scripts.mediators
             }
             HeroVO vo = GamePorxy.getInstance().heroVO;
             vo.hp -= hp;
+            if (vo.hp <= 0 && vo.isSubDeath && !isSubDeathUsed)
+            {
+                // Last stand: the first deadly blow on a map leaves 1 hp.
+                isSubDeathUsed = true;
+                vo.hp = 1;
+            }
             if (vo.hp < 0)
             {
                 vo.hp = 0;

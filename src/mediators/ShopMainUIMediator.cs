@@ -165,6 +165,31 @@ namespace Assets.scripts.mediators
                 GamePorxy.getInstance().isWallLock = false;
                 GamePorxy.getInstance().initSkillData();
             }
+            // The same one-time grants for the other locked skills, each on a chapter's first map.
+            if (grantSkill(301, 1, "shop_15"))
+            {
+                this.isGetKuwu = true;
+            }
+            if (grantSkill(401, 17, "shop_16"))
+            {
+                this.isGetJNP = true;
+                GamePorxy.getInstance().isJNPLock = false;
+            }
+            if (grantSkill(501, 14, "shop_17"))
+            {
+                this.isGetHd = true;
+                GamePorxy.getInstance().isHudieSkillLock = false;
+            }
+            if (grantSkill(601, 15, "shop_18"))
+            {
+                this.isGetDA = true;
+                GamePorxy.getInstance().isDownAttackLock = false;
+            }
+            if (grantSkill(701, 12, "shop_19"))
+            {
+                this.isGetSaveHF = true;
+                GamePorxy.getInstance().isSaveHFLock = false;
+            }
             // Map 513 only changes the opening line; no skill flag is set here.
             if (GamePorxy.getInstance().mapId == 513)
             {
@@ -183,6 +208,24 @@ namespace Assets.scripts.mediators
                     talkArr[0].talkStr = GamePorxy.getInstance().getLanguage()["shop_13"];
                 }
             }
+        }
+        /// <summary>
+        /// On the first visit to this map's shop, learns skillId and opens with talkKey; false on
+        /// other maps or once the skill is learned.
+        /// </summary>
+        private bool grantSkill(int mapId, int skillId, string talkKey)
+        {
+            if (GamePorxy.getInstance().mapId != mapId || GamePorxy.getInstance().skillIdArr[skillId] == 1)
+            {
+                return false;
+            }
+            talkArr[0] = new TalkVO();
+            talkArr[0].headId = 3;
+            talkArr[0].name = GamePorxy.getInstance().getLanguage()["name3"];
+            talkArr[0].talkStr = GamePorxy.getInstance().getLanguage()[talkKey];
+            GamePorxy.getInstance().skillIdArr[skillId] = 1;
+            GamePorxy.getInstance().initSkillData();
+            return true;
         }
         public void OnDestroy()
         {
