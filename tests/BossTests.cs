@@ -1,5 +1,3 @@
-using System;
-using System.Reflection;
 using Assets.scripts.ievent;
 using Assets.scripts.mediators;
 using Example;
@@ -16,7 +14,7 @@ namespace Tests
         /// strikes land on it until BOSS_DEATH, and portal 1 then leads to chapter 1. Boss4 and
         /// Boss6 end in a talk instead.
         /// </summary>
-        private static void fight<T>(bool bossDeath = true, Func<T, bool> open = null) where T : MonoBehaviour
+        private static void fight<T>(bool bossDeath = true) where T : MonoBehaviour
         {
             inGame(12);
             SceneMediator scene = find<SceneMediator>();
@@ -43,11 +41,6 @@ namespace Tests
             run(120);
             for (int i = 0; i < 100 && !dead; i++)
             {
-                if (open != null && !open(boss))
-                {
-                    run(10);
-                    continue;
-                }
                 EnemyTests.strikeOnce(boss, 1);
             }
             Assert.True(dead, typeof(T).Name + " did not die " + string.Join("\n", PlayerLoop.errors));
@@ -76,13 +69,7 @@ namespace Tests
         [Fact] public void boss5() { fight<Boss5Mediator>(); }
         [Fact] public void boss6() { fight<Boss6Mediator>(false); }
         [Fact] public void boss7() { fight<Boss7Mediator>(); }
-        [Fact]
-        public void boss8()
-        {
-            // Between its three phases Boss8 ignores hits, and a strike would push it off its way.
-            Func<Boss8Mediator, string, bool> flag = (b, name) => (bool)typeof(Boss8Mediator).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(b);
-            fight<Boss8Mediator>(true, b => !flag(b, "isWudi") && !flag(b, "isMoveCenter") && !flag(b, "isSkill1Start"));
-        }
+        [Fact] public void boss8() { fight<Boss8Mediator>(); }
         [Fact] public void fboss1() { fight<FBoss1Mediator>(); }
         [Fact] public void fboss2() { fight<FBoss2Mediator>(); }
         [Fact] public void fboss3() { fight<FBoss3Mediator>(); }
