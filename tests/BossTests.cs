@@ -66,6 +66,21 @@ namespace Tests
             Assert.Empty(PlayerLoop.errors);
         }
 
+        [Fact]
+        public void aBossLandingOnTheHeroLeavesItOnTheFloor()
+        {
+            inGame(12);
+            float x = hero.transform.position.x;
+            Scenes.boss<Boss7Mediator>(map, x, 3);
+            float lowest = hero.transform.position.y;
+            for (int i = 0; i < 120; i++)
+            {
+                run(1);
+                lowest = System.Math.Min(lowest, hero.transform.position.y);
+            }
+            Assert.True(lowest > -0.01f, "the hero sank to " + lowest);
+        }
+
         [Fact] public void boss5() { fight<Boss5Mediator>(); }
         [Fact] public void boss6() { fight<Boss6Mediator>(false); }
         [Fact] public void boss7() { fight<Boss7Mediator>(); }

@@ -192,13 +192,15 @@ namespace UnityEngine
             }
 
             List<Collider2D> solid = colliders(true);
+            // Bodies push first and static colliders last, so a body pressed down stays on the floor.
+            List<Collider2D> pushers = solid.OrderBy(c => c.body == null).ToList();
             foreach (Collider2D a in solid)
             {
                 Rigidbody2D rb = a.body;
                 if (rb == null || rb.isKinematic) continue;
                 bool freezeX = (rb.constraints & RigidbodyConstraints2D.FreezePositionX) != 0;
                 bool freezeY = (rb.constraints & RigidbodyConstraints2D.FreezePositionY) != 0;
-                foreach (Collider2D b in solid)
+                foreach (Collider2D b in pushers)
                 {
                     float dx, dy;
                     int sx, sy;
