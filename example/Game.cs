@@ -31,17 +31,11 @@ namespace Example
         private static void registerGame()
         {
             PlayerLoop.registerScene("game", () => obj("map", obj("game").transform).AddComponent<MapMediator>());
-            for (int chapter = 0; chapter <= 7; chapter++)
+            // Every map id a portal or a save can name (ids below 10000).
+            for (int id = 0; id < 10000; id++)
             {
-                for (int n = chapter == 0 ? 0 : 1; n <= 12; n++)
-                {
-                    int id = chapter * 100 + n;
-                    PlayerLoop.registerPrefab("map/map_" + id, () => map(id));
-                }
-            }
-            foreach (int id in new[] { 513, 800, 6000 })
-            {
-                PlayerLoop.registerPrefab("map/map_" + id, () => map(id));
+                int mapId = id;
+                PlayerLoop.registerPrefab("map/map_" + mapId, () => map(mapId));
             }
             PlayerLoop.registerPrefab("ui/mainPanel", mainPanel);
             PlayerLoop.registerPrefab("map/ZJ", zj);
@@ -181,6 +175,13 @@ namespace Example
         /// </summary>
         public static T boss<T>(Transform map, float x, float y, string name = "boss") where T : MonoBehaviour
         {
+            // Boss4 runs in to its parent's (3, -4.16): a holder 4.16 up puts that spot on the floor.
+            bool boss4 = typeof(T) == typeof(Boss4Mediator);
+            if (boss4)
+            {
+                map = obj("arena", map, 0, 4.16f).transform;
+                y -= 4.16f;
+            }
             GameObject go = solid(name, map, x, y, 1.5f, 3);
             go.layer = enemyLayer;
             go.GetComponent<BoxCollider2D>().offset = new Vector2(0, 1.5f);
@@ -188,6 +189,8 @@ namespace Example
             go.AddComponent<Animator>();
             go.AddComponent<SpriteRenderer>();
             go.AddComponent<Rigidbody2D>().gravityScale = 3;
+            // Heavy enough that Boss4's leaps (forces 1500 and 2500) land a few units away.
+            go.GetComponent<Rigidbody2D>().mass = boss4 ? 5 : 1;
             T boss = (T)go.AddComponent(typeof(T));
             parts(boss);
             return boss;
