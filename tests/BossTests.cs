@@ -1,3 +1,4 @@
+using System.Reflection;
 using Assets.scripts.ievent;
 using Assets.scripts.mediators;
 using Example;
@@ -82,6 +83,34 @@ namespace Tests
         }
 
         [Fact] public void boss5() { fight<Boss5Mediator>(); }
+        [Fact]
+        public void boss5StruckDeadWhileDroppingStaysDown()
+        {
+            inGame(12);
+            Boss5Mediator boss = Scenes.boss<Boss5Mediator>(map, 6, 0);
+            run(30);
+            Dispatcher.getInstance().dispatchEvent(GlobalEvent.JUQING_RUN);
+            run(120);
+            typeof(Boss5Mediator).GetMethod("jump", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(boss, null);
+            EnemyTests.strikeOnce(boss, 1);
+            Vector3 corpse = boss.transform.position;
+            run(150);
+            Assert.True(boss.GetComponent<BoxCollider2D>().isTrigger);
+            Assert.Equal(corpse.y, boss.transform.position.y, 2);
+        }
+
+        [Fact]
+        public void boss8HidesItsSweepWhenTheSweepEnds()
+        {
+            inGame(12);
+            Boss8Mediator boss = Scenes.boss<Boss8Mediator>(map, 6, 3);
+            boss.GetComponent<Rigidbody2D>().gravityScale = 0;
+            Scenes.parts(boss.skill1.AddComponent<Skill1Mediator>());
+            run(30);
+            typeof(Boss8Mediator).GetMethod("skill1Run", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(boss, new object[] { null });
+            run(450);
+            Assert.False(boss.skill1.activeSelf);
+        }
         [Fact] public void boss6() { fight<Boss6Mediator>(false); }
         [Fact] public void boss7() { fight<Boss7Mediator>(); }
         [Fact] public void boss8() { fight<Boss8Mediator>(); }

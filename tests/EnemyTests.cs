@@ -106,6 +106,61 @@ namespace Tests
             }
         }
 
+        /// <summary>
+        /// A walker that fell after spawning and a flyer on a raised holder both settle back at
+        /// their spawn once the hero is out of reach.
+        /// </summary>
+        [Fact]
+        public void enemiesThatLoseTheHeroSettleAtTheirSpawn()
+        {
+            inGame();
+            hero.isWudi = true;
+            MonoBehaviour walker = place(typeof(FMonster1Mediator), 10, 2);
+            hero.transform.localPosition = new Vector3(12, 0, 0);
+            run(120);
+            hero.transform.localPosition = new Vector3(0, 0, 0);
+            run(300);
+            Assert.True(walker.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("idle"));
+
+            Transform holder = Scenes.obj("holder", map, 0, 3).transform;
+            FMonster5Mediator flyer = Scenes.boss<FMonster5Mediator>(holder, 10, 0, "m_1");
+            flyer.GetComponent<Rigidbody2D>().gravityScale = 0;
+            flyer.startX = 8;
+            flyer.endX = 12;
+            run(120);
+            Assert.Equal(3, flyer.transform.position.y, 2);
+        }
+
+        /// <summary>
+        /// Frames of a quarter second step the walker past its turning zone.
+        /// </summary>
+        [Fact]
+        public void aWalkerTurnsAtItsEndsOnLongFrames()
+        {
+            inGame();
+            MonoBehaviour walker = place(typeof(AGMonsterMediator), 10);
+            Time.timeScale = 15;
+            run(120);
+            Assert.InRange(walker.transform.position.x, 7.5f, 12.5f);
+        }
+
+        [Fact]
+        public void aShooterKeepsItsTimerWhileTheHeroIsGone()
+        {
+            inGame();
+            Fei2MonsterMediator shooter = (Fei2MonsterMediator)place(typeof(Fei2MonsterMediator), 5, 2);
+            shooter.GetComponent<Rigidbody2D>().gravityScale = 0;
+            run(30);
+            Assert.False(shooter.isGoStart);
+            GameObject player = GamePorxy.getInstance().myPlyer;
+            GamePorxy.getInstance().myPlyer = null;
+            run(180);
+            GamePorxy.getInstance().myPlyer = player;
+            run(180);
+            Assert.NotNull(find<Bullet2Mediator>());
+            Assert.Empty(PlayerLoop.errors);
+        }
+
         [Fact]
         public void theTurretTheSaucerSpawnerAndTheShakingStoneRun()
         {

@@ -33,10 +33,9 @@ namespace Assets.scripts.mediators
                 // Faces the sprite towards endPos while moving forward.
                 transform.eulerAngles = new Vector3(0,180,0);
 
-                // Turning needs the enemy within 0.1 of the end point. At speed 1.5 a frame moves
-                // about 0.025 at 60 fps; a frame longer than about 0.13 s can step past the zone
-                // and carry it on beyond the end.
-                if (Vector3.Distance(endPos, transform.localPosition) < 0.1f)
+                // Turns within 0.1 of the end point or past it, so a long frame that steps over
+                // the zone cannot carry it on beyond the end.
+                if (Vector3.Distance(startPos, transform.localPosition) > offSet.magnitude - 0.1f)
                 {
                     isGoEnd = false;
                 }
@@ -45,7 +44,7 @@ namespace Assets.scripts.mediators
             {
                 transform.localPosition -= offSet.normalized * speed * Time.deltaTime;
                 transform.eulerAngles = new Vector3(0, 0, 0);
-                if (Vector3.Distance(startPos, transform.localPosition) < 0.1f)
+                if (Vector3.Distance(endPos, transform.localPosition) > offSet.magnitude - 0.1f)
                 {
                     isGoEnd = true;
                 }

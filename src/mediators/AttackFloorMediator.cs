@@ -62,9 +62,9 @@ namespace Assets.scripts.mediators
             if (isGoEnd)
             {
                 this.transform.localPosition += offSet.normalized * speed * Time.deltaTime;
-                // The 0.1 snap radius keeps the platform from overshooting; a frame step larger
-                // than 0.2 could skip past it.
-                if (Vector3.Distance(endPos, this.transform.localPosition) < 0.1f)
+                // Within 0.1 of the end or past it, so a frame step larger than 0.2 cannot skip
+                // it.
+                if (Vector3.Distance(startPos, this.transform.localPosition) > offSet.magnitude - 0.1f)
                 {
                     this.transform.localPosition = endPos;
                     isGoEnd = false;
@@ -74,7 +74,7 @@ namespace Assets.scripts.mediators
             else
             {
                 this.transform.localPosition -= offSet.normalized * speed * Time.deltaTime;
-                if (Vector3.Distance(startPos, this.transform.localPosition) < 0.1f)
+                if (Vector3.Distance(endPos, this.transform.localPosition) > offSet.magnitude - 0.1f)
                 {
                     this.transform.localPosition = startPos;
                     isGoEnd = true;
@@ -124,7 +124,7 @@ namespace Assets.scripts.mediators
         /// </summary>
         protected void OnCollisionExit2D(Collision2D coll)
         {
-            if (coll.gameObject == GamePorxy.getInstance().myPlyer.gameObject)
+            if (GamePorxy.getInstance().myPlyer != null && coll.gameObject == GamePorxy.getInstance().myPlyer.gameObject)
             {
                 GamePorxy.getInstance().myPlyer.transform.parent = Camera.main.transform.parent;
             }

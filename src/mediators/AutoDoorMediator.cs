@@ -77,7 +77,7 @@ namespace Assets.scripts.mediators
             if (isGoEnd)
             {
                 this.transform.localPosition += offSet.normalized * speed * Time.deltaTime;
-                if (Vector3.Distance(endPos, this.transform.localPosition) < 0.1f)
+                if (Vector3.Distance(startPos, this.transform.localPosition) > offSet.magnitude - 0.1f)
                 {
                     this.transform.localPosition = endPos;
                     isGoEnd = false;
@@ -87,7 +87,7 @@ namespace Assets.scripts.mediators
             else
             {
                 this.transform.localPosition -= offSet.normalized * speed * Time.deltaTime;
-                if (Vector3.Distance(startPos, this.transform.localPosition) < 0.1f)
+                if (Vector3.Distance(endPos, this.transform.localPosition) > offSet.magnitude - 0.1f)
                 {
                     this.transform.localPosition = startPos;
                     isGoEnd = true;
@@ -123,7 +123,7 @@ namespace Assets.scripts.mediators
         /// </summary>
         protected void OnCollisionExit2D(Collision2D coll)
         {
-            if (coll.gameObject == GamePorxy.getInstance().myPlyer.gameObject)
+            if (GamePorxy.getInstance().myPlyer != null && coll.gameObject == GamePorxy.getInstance().myPlyer.gameObject)
             {
                 GamePorxy.getInstance().myPlyer.transform.parent = Camera.main.transform.parent;
             }

@@ -351,6 +351,9 @@ namespace Assets.scripts.mediators
 		}
 
 		private void reShowHandler(object obj){
+			if (this.isDeath) {
+				return;
+			}
 			this.GetComponent<BoxCollider2D> ().isTrigger = false;
 			// Comes back at the player's x at a fixed ground height of -4.17.
 			this.transform.localPosition = new Vector3 (GamePorxy.getInstance ().myPlyer.transform.localPosition.x, -4.17f, 0);

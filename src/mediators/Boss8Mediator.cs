@@ -136,8 +136,7 @@ namespace Assets.scripts.mediators
 					{
 						isRun = false;
 						isMoveCenter = true;
-						// offSet is only used as a direction, normalized in gameUpdate, so its
-						// length does not matter.
+						// offSet runs from here to the centre; gameUpdate moves along it.
 						offSet = new Vector3(0f, 3f, 0f) - base.transform.localPosition;
 						// speed is the Lerp factor for chasing in gameUpdate, so each phase chases
 						// harder: 0.8, 1.6, 2.
@@ -388,10 +387,9 @@ namespace Assets.scripts.mediators
 				if (isMoveCenter)
 				{
 					base.transform.localPosition += offSet.normalized * 4f * Time.deltaTime;
-					// The step is 4*deltaTime, so at 60 fps it is about 0.067. That is below the
-					// 0.1 snap radius, so it stops instead of overshooting. At very low frame
-					// rates it could skip past the target.
-					if (Vector3.Distance(new Vector3(0f, 3f, 0f), base.transform.localPosition) < 0.1f)
+					// Stops within 0.1 of the centre or past it (its distance from where the move
+					// began), so a long frame cannot skip past the target.
+					if (Vector3.Distance(new Vector3(0f, 3f, 0f) - offSet, base.transform.localPosition) > offSet.magnitude - 0.1f)
 					{
 						isMoveCenter = false;
 						skill1.SetActive(true);
@@ -404,7 +402,7 @@ namespace Assets.scripts.mediators
 					// Skill1 sweep: the boss crosses to the opposite edge, -6.5 or 7.5, at 2
 					// units/s.
 					base.transform.localPosition += offSet.normalized * 2f * Time.deltaTime;
-					if (Vector3.Distance(skill1Point, base.transform.localPosition) < 0.1f)
+					if (Vector3.Distance(skill1Point - offSet, base.transform.localPosition) > offSet.magnitude - 0.1f)
 					{
 						isSkill1Start = false;
 						skill1.GetComponent<Skill1Mediator>().removeShow();
@@ -415,12 +413,12 @@ namespace Assets.scripts.mediators
 		}
 
 		/// <summary>
-		/// skill1 is reactivated here, not hidden. removeShow has already been called on it.
+		/// Hides skill1 once removeShow has played its parts back.
 		/// </summary>
 		private void skill1Over(object obj)
 		{
 			isRun = true;
-			skill1.SetActive(true);
+			skill1.SetActive(false);
 		}
 
 		private void skill1Run(object obj)

@@ -38,9 +38,9 @@ namespace Assets.scripts.mediators
                 // The step is normalized, so speed is in units per second whatever the path
                 // length.
                 transform.localPosition += offSet.normalized * speed * Time.deltaTime;//同一个速度
-                // The 0.1 tolerance must exceed one frame's step, speed times deltaTime; otherwise
-                // the gear overshoots and keeps going.
-                if (Vector3.Distance(endPos, transform.localPosition) < 0.1f)
+                // Within 0.1 of the end or past it, so a frame's step, speed times deltaTime,
+                // cannot carry the gear on beyond it.
+                if (Vector3.Distance(startPos, transform.localPosition) > offSet.magnitude - 0.1f)
                 {
                     isGoEnd = false;
                 }
@@ -48,7 +48,7 @@ namespace Assets.scripts.mediators
             else
             {
                 transform.localPosition -= offSet.normalized * speed * Time.deltaTime;//同一个速度
-                if (Vector3.Distance(startPos, transform.localPosition) < 0.1f)
+                if (Vector3.Distance(endPos, transform.localPosition) > offSet.magnitude - 0.1f)
                 {
                     isGoEnd = true;
                 }

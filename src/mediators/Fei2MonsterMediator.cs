@@ -53,7 +53,7 @@ namespace Assets.scripts.mediators
             {
                 return;
             }
-            if (!isGoStart)
+            if (!isGoStart && GamePorxy.getInstance().myPlyer != null)
             {
                 doNum--;
                 if (doNum <= 0)

@@ -143,7 +143,7 @@ namespace Assets.scripts.mediators
                 // frame, so the approach slows as it closes. With findSpeed 2 at 60 fps, about
                 // 3.3% of the gap is covered per frame. If that product reaches 1 or more, the
                 // enemy snaps straight to the target.
-                transform.position = Vector3.Lerp(transform.position, startPos, findSpeed * Time.deltaTime);
+                transform.localPosition = Vector3.Lerp(transform.localPosition, startPos, findSpeed * Time.deltaTime);
             }
             else
             {
@@ -358,10 +358,10 @@ namespace Assets.scripts.mediators
                     transform.position += new Vector3(findSpeed * Time.deltaTime, 0, 0);
                 }
 
-                // Arrival is checked after this frame's step. A step longer than 0.1 (findSpeed *
-                // deltaTime) can jump past startPos, and the enemy then oscillates around it
-                // instead of stopping.
-                if ((transform.localPosition - startPos).magnitude <= 0.1f)
+                // Arrival is checked after this frame's step, on x alone since only x moves. A
+                // step longer than 0.1 (findSpeed * deltaTime) can jump past startPos, and the
+                // enemy then oscillates around it instead of stopping.
+                if (Math.Abs(transform.localPosition.x - startPos.x) <= 0.1f)
                 {
                     isMove = false;
                     playAnimator("idle", 1);
@@ -401,8 +401,8 @@ namespace Assets.scripts.mediators
             {
                 isFind = true;
                 // isMove is set here but never cleared here. findMove clears it only once the
-                // enemy is back within 0.1 of startPos, so losing sight makes the enemy walk home
-                // rather than stop.
+                // enemy is back within 0.1 of startPos's x, so losing sight makes the enemy walk
+                // home rather than stop.
                 isMove = true;
                 return;
             }

@@ -36,9 +36,8 @@ namespace Assets.scripts.mediators
             if (isGoEnd)
             {
                 transform.localPosition += offSet.normalized * speed * Time.deltaTime;
-                // A 0.1 arrival threshold; at speed 4.5 and 60 fps a frame moves about 0.075, so
-                // the target is not overshot.
-                if (Vector3.Distance(endPos, transform.localPosition) < 0.1f)
+                // Arrives within 0.1 of endPos or past it, whatever the frame's step.
+                if (Vector3.Distance(startPos, transform.localPosition) > offSet.magnitude - 0.1f)
                 {
                     isStop = true;
                     invoke(backHandler, 1f);
@@ -47,7 +46,7 @@ namespace Assets.scripts.mediators
             else
             {
                 transform.localPosition -= offSet.normalized * speed * Time.deltaTime;
-                if (Vector3.Distance(startPos, transform.localPosition) < 0.1f)
+                if (Vector3.Distance(endPos, transform.localPosition) > offSet.magnitude - 0.1f)
                 {
                     isStop = true;
                     // isStop stays true through the wait and the shake; only goHandler releases

@@ -27,9 +27,9 @@ namespace Assets.scripts.mediators
             if(isGoEnd)
             {
                 transform.localPosition += offSet.normalized * speed * Time.deltaTime;
-                // Turns within 0.1 of an end; at 2 per second a frame step larger than 0.2 can
-                // overshoot and never turn.
-                if (Vector3.Distance(endPos, transform.localPosition) < 0.1f)
+                // Turns within 0.1 of an end or past it, so a frame step larger than 0.2 cannot
+                // skip the turn.
+                if (Vector3.Distance(startPos, transform.localPosition) > offSet.magnitude - 0.1f)
                 {
                     isGoEnd = false;
                 }
@@ -37,7 +37,7 @@ namespace Assets.scripts.mediators
             else
             {
                 transform.localPosition -= offSet.normalized * speed * Time.deltaTime;
-                if (Vector3.Distance(startPos, transform.localPosition) < 0.1f)
+                if (Vector3.Distance(endPos, transform.localPosition) > offSet.magnitude - 0.1f)
                 {
                     isGoEnd = true;
                 }
@@ -72,8 +72,7 @@ namespace Assets.scripts.mediators
 
         protected void OnCollisionExit2D(Collision2D coll)
         {
-            // Assumes a player exists; there is no null check here, unlike the other handlers.
-            if (coll.gameObject == GamePorxy.getInstance().myPlyer.gameObject)
+            if (GamePorxy.getInstance().myPlyer != null && coll.gameObject == GamePorxy.getInstance().myPlyer.gameObject)
             {
                 // Releasing the player reattaches them to the camera's parent.
                 GamePorxy.getInstance().myPlyer.transform.parent = Camera.main.transform.parent;
