@@ -107,7 +107,7 @@ namespace Tests
             Assert.True(MathUnitl.IsSegmentIntersectionWithSegment(new Vector2(0, 0), new Vector2(2, 2), new Vector2(0, 2), new Vector2(2, 0)));
             Assert.True(MathUnitl.IsSegmentIntersectionWithSegment(new Vector2(0, 0), new Vector2(1, 1), new Vector2(1, 1), new Vector2(2, 0)));
             Assert.False(MathUnitl.IsSegmentIntersectionWithSegment(new Vector2(0, 0), new Vector2(1, 0), new Vector2(0, 1), new Vector2(1, 1)));
-            Assert.True(MathUnitl.IsSegmentIntersectionWithSegment(new Vector2(0, 0), new Vector2(1, 0), new Vector2(2, 0), new Vector2(3, 0)));
+            Assert.False(MathUnitl.IsSegmentIntersectionWithSegment(new Vector2(0, 0), new Vector2(1, 0), new Vector2(2, 0), new Vector2(3, 0)));
             Assert.False(MathUnitl.IsSegmentIntersectionWithSegment(new Vector2(0, 0), new Vector2(1, 1), new Vector2(3, 0), new Vector2(2, 1)));
 
             Assert.True(MathUnitl.IsApproximately(1f, 1.0000001f));

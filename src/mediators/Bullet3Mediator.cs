@@ -48,8 +48,10 @@ namespace Assets.scripts.mediators
                     isGz = false;
                     invoke(remove, 5f);
                 }
-                // If myPlyer became null on this frame, this line throws.
-                transform.eulerAngles = LookTargetAngle(transform,GamePorxy.getInstance().myPlyer.transform.position);
+                else
+                {
+                    transform.eulerAngles = LookTargetAngle(transform,GamePorxy.getInstance().myPlyer.transform.position);
+                }
             }
             // Moves along local y, which LookTargetAngle turns toward the hero.
             transform.Translate(0, speed * Time.deltaTime, 0);

@@ -49,8 +49,7 @@ namespace Assets.scripts.mediators
 
         protected void OnCollisionStay2D(Collision2D coll)
         {
-            // Throws if myPlyer is null, since unlike the bullets there is no null check here.
-            if (coll.gameObject==GamePorxy.getInstance().myPlyer.gameObject)
+            if (GamePorxy.getInstance().myPlyer != null && coll.gameObject==GamePorxy.getInstance().myPlyer.gameObject)
             {
                 for (int i = 0, len = showObjArr.Length; i < len; i++)
                 {
@@ -66,7 +65,7 @@ namespace Assets.scripts.mediators
         /// </summary>
         protected void OnCollisionExit2D(Collision2D coll)
         {
-            if (coll.gameObject == GamePorxy.getInstance().myPlyer.gameObject)
+            if (GamePorxy.getInstance().myPlyer != null && coll.gameObject == GamePorxy.getInstance().myPlyer.gameObject)
             {
                 for (int i = 0, len = showObjArr.Length; i < len; i++)
                 {

@@ -78,7 +78,7 @@ namespace Assets.scripts.mediators
             {
                 return;
             }
-            if (coll.gameObject == GamePorxy.getInstance().myPlyer.gameObject)
+            if (GamePorxy.getInstance().myPlyer != null && coll.gameObject == GamePorxy.getInstance().myPlyer.gameObject)
             {
                 GamePorxy.getInstance().myPlyer.GetComponent<PlayerMediator>().subHp();
             }

@@ -60,9 +60,10 @@ public class Gun4MonsterMediator:ObjBaseMediator
             else if (doNum == 1)
             {
                 animation.state.SetAnimation(1,"gunShoot",true);
-                // No null check on the player here; it assumes the player exists while the gunner
-                // is in view.
-                creatDaodan();
+                if (GamePorxy.getInstance().myPlyer != null)
+                {
+                    creatDaodan();
+                }
             }
             else if (doNum == 0)
             {

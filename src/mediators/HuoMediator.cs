@@ -23,7 +23,7 @@ namespace Assets.scripts.mediators
 
         protected void OnCollisionStay2D(Collision2D coll)
         {
-            if (coll.gameObject == GamePorxy.getInstance().myPlyer.gameObject)
+            if (GamePorxy.getInstance().myPlyer != null && coll.gameObject == GamePorxy.getInstance().myPlyer.gameObject)
             {
                 // A player exactly level with the hazard is pushed left; the force is reapplied
                 // every physics step of contact.

@@ -247,9 +247,7 @@ namespace Assets.scripts.mediators
 
         private void outCam()
         {
-            // A negative radius here relies on how OverlapCircle handles it; effLayer uses a
-            // normal 0.1 radius.
-            isOutCam = Physics2D.OverlapCircle(transform.position, -0.1f, camLayer);
+            isOutCam = Physics2D.OverlapCircle(transform.position, 0.1f, camLayer);
             if (isOutCam)
             {
                 remove();

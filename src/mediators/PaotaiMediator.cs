@@ -35,8 +35,7 @@ namespace Assets.scripts.mediators
                 doNum--;
                 if(doNum <= 0)
                 {
-                    // Also assumes the player exists; gameUpdate checks this but doRun does not.
-                    if(transform.position.x > GamePorxy.getInstance().myPlyer.transform.position.x)
+                    if(GamePorxy.getInstance().myPlyer != null && transform.position.x > GamePorxy.getInstance().myPlyer.transform.position.x)
                     {
                         isLeft = true;
                         transform.eulerAngles = new Vector3(0, 180, 0);

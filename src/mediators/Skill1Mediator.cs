@@ -61,7 +61,7 @@ namespace Assets.scripts.mediators
         // 碰撞体2D持续接触任意碰撞体时被调用  
         protected void OnCollisionStay2D(Collision2D coll)
         {
-            if (coll.gameObject == GamePorxy.getInstance().myPlyer.gameObject)
+            if (GamePorxy.getInstance().myPlyer != null && coll.gameObject == GamePorxy.getInstance().myPlyer.gameObject)
             {
                 GamePorxy.getInstance().myPlyer.GetComponent<PlayerMediator>().subHp(3);
             }

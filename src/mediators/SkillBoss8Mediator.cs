@@ -40,7 +40,7 @@ namespace Assets.scripts.mediators
         protected void OnCollisionStay2D(Collision2D coll)
         {
             // Deals 1 hp on every physics step of contact, not once per hit.
-            if (coll.gameObject == GamePorxy.getInstance().myPlyer.gameObject)
+            if (GamePorxy.getInstance().myPlyer != null && coll.gameObject == GamePorxy.getInstance().myPlyer.gameObject)
             {
                 GamePorxy.getInstance().myPlyer.GetComponent<PlayerMediator>().subHp(1);
             }

@@ -179,6 +179,7 @@ namespace Assets.scripts.mediators
                 msg_txt.GetComponent<UILabel>().text = "";
                 charArr = talkArr[talkIndex].talkStr.ToCharArray();
                 wordIndex = 0;
+                isShowWord = charArr.Length > 0;
             }
         }
 

@@ -75,7 +75,7 @@ namespace Assets.scripts.mediators
             // Contacts are ignored until the shake has finished and the rock is falling.
             if (doudongNum < 10)
                 return;
-            if (coll.gameObject == GamePorxy.getInstance().myPlyer.gameObject)
+            if (GamePorxy.getInstance().myPlyer != null && coll.gameObject == GamePorxy.getInstance().myPlyer.gameObject)
             {
                 GamePorxy.getInstance().myPlyer.GetComponent<PlayerMediator>().subHp(1);
 

@@ -57,11 +57,17 @@ namespace Assets.scripts.unitl
             var rxs = r.x * s.y - r.y * s.x;
             var qpxr = d.x * r.y - d.y * r.x;
 
-            // Parallel lines: collinear pairs return true, other parallel pairs false.
+            // Parallel lines: collinear pairs meet where their spans along r overlap, other
+            // parallel pairs never.
             if (MathUnitl.IsApproximately(rxs, 0))
             {
                 if (MathUnitl.IsApproximately(qpxr, 0))
-                    return true;
+                {
+                    float rr = r.x * r.x + r.y * r.y;
+                    float t0 = (d.x * r.x + d.y * r.y) / rr;
+                    float t1 = t0 + (s.x * r.x + s.y * r.y) / rr;
+                    return (t0 >= 0 || t1 >= 0) && (t0 <= 1 || t1 <= 1);
+                }
                 else
                     return false;
             }
