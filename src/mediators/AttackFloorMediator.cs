@@ -87,7 +87,7 @@ namespace Assets.scripts.mediators
             // Colliders whose name begins with "dg_" count as hits.
             if (coll.gameObject.name.Split('_')[0] == "dg")
             {
-                ((GameObject)CreatUI.getInstance().creatObj("rzItem/hitObj", this.transform.parent)).transform.localPosition = this.transform.localPosition;
+                (CreatUI.getInstance().creatObj("rzItem/hitObj", this.transform.parent)).transform.localPosition = this.transform.localPosition;
                 Dispatcher.getInstance().dispatchEvent(GlobalEvent.ACTION_ATTACK_BACK);
                 deng.GetComponent<SpriteRenderer>().color = new Color(1.0f, 1.0f, 1.0f, 1.0f);
                 // The direction is reset only when idle, so repeated hits while active just

@@ -91,7 +91,7 @@ namespace Assets.scripts.mediators
                 return;
             }
             CreatUI.getInstance().creatObj("sounds/bb_kuwu", transform.parent.parent);
-            GameObject p = (GameObject)CreatUI.getInstance().creatObj("cs/skillQiu", transform.parent);
+            GameObject p = CreatUI.getInstance().creatObj("cs/skillQiu", transform.parent);
             p.transform.localScale = new Vector3(1f, 1f, 1f);
             p.transform.eulerAngles = transform.eulerAngles;
             p.GetComponent<Bullet7Mediator>().isFire = true;

@@ -76,7 +76,7 @@ namespace Assets.scripts.mediators
             }
 
             CreatUI.getInstance().creatObj("sounds/bb_kuwu", transform.parent.parent);
-            GameObject p = (GameObject)CreatUI.getInstance().creatObj("cs/skillQiu", transform.parent);
+            GameObject p = CreatUI.getInstance().creatObj("cs/skillQiu", transform.parent);
             p.transform.localScale = new Vector3(1f, 1f, 1f);
             p.transform.eulerAngles = transform.eulerAngles;
             p.GetComponent<Bullet7Mediator>().isFire = true;
@@ -99,7 +99,7 @@ namespace Assets.scripts.mediators
                 return;
             }
             // This smaller ball never gets isFire set, unlike the ones from skill1.
-            GameObject p = (GameObject)CreatUI.getInstance().creatObj("cs/skillQiu", transform.parent);
+            GameObject p = CreatUI.getInstance().creatObj("cs/skillQiu", transform.parent);
             p.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
             p.transform.eulerAngles = transform.eulerAngles;
             if (transform.eulerAngles.y == 180)

@@ -108,7 +108,7 @@ namespace Assets.scripts.mediators
                 return;
             }
             CreatUI.getInstance().creatObj("sounds/bb_kuwu", transform.parent.parent);
-            GameObject p = (GameObject)CreatUI.getInstance().creatObj("rzItem/bullet12", transform.parent);
+            GameObject p = CreatUI.getInstance().creatObj("rzItem/bullet12", transform.parent);
             p.transform.localScale = new Vector3(0.75f, 0.75f, 0.75f);
             p.transform.eulerAngles = transform.eulerAngles;
             if (transform.eulerAngles.y == 180)
@@ -155,7 +155,7 @@ namespace Assets.scripts.mediators
             {
                 return;
             }
-            GameObject bullet1 = (GameObject)CreatUI.getInstance().creatObj("rzItem/bullet11", transform.parent);
+            GameObject bullet1 = CreatUI.getInstance().creatObj("rzItem/bullet11", transform.parent);
             bullet1.transform.localScale = new Vector3(1, 1, 1);
             bool isLeft = false;
             // Facing is decided here from position, not from the boss's rotation, so it can differ
@@ -194,7 +194,7 @@ namespace Assets.scripts.mediators
                 GetComponent<SpriteRenderer>().color -= new Color(0f, 0f, 0f, 1f*Time.deltaTime);
                 if (GetComponent<SpriteRenderer>().color.a <= 0)
                 {
-                    GameObject bullet1 = (GameObject)CreatUI.getInstance().creatObj("m/boss8/boss8_skill1", transform.parent);
+                    GameObject bullet1 = CreatUI.getInstance().creatObj("m/boss8/boss8_skill1", transform.parent);
                     bullet1.transform.localScale = new Vector3(1, 1, 1);
                     // The skill lands at the player's x at a fixed height of -0.25.
                     bullet1.transform.localPosition = new Vector3(GamePorxy.getInstance().myPlyer.transform.localPosition.x, -0.25f, 0);

@@ -104,7 +104,7 @@ namespace Assets.scripts.mediators
                 // collision in the same frame is ignored.
                 isDeath = true;
                 CreatUI.getInstance().creatObj("sounds/bb_hit", transform.parent.parent);
-                GameObject p = (GameObject)CreatUI.getInstance().creatObj("rzItem/m_deathObj", transform.parent);
+                GameObject p = CreatUI.getInstance().creatObj("rzItem/m_deathObj", transform.parent);
                 p.transform.localPosition = transform.localPosition;
                 dropItem();
                 Destroy(gameObject);
@@ -113,7 +113,7 @@ namespace Assets.scripts.mediators
             {
                 isDeath = true;
                 CreatUI.getInstance().creatObj("sounds/bb_hit", transform.parent.parent);
-                GameObject p = (GameObject)CreatUI.getInstance().creatObj("rzItem/m_deathObj", transform.parent);
+                GameObject p = CreatUI.getInstance().creatObj("rzItem/m_deathObj", transform.parent);
                 p.transform.localPosition = transform.localPosition;
                 // Only the kunai carries a KuwuMediator.
                 if (tmp[0] == "kuwu")
@@ -133,7 +133,7 @@ namespace Assets.scripts.mediators
             int index = UnityEngine.Random.Range(0, 100);
             if (index < 20)
             {
-                GameObject p = (GameObject)CreatUI.getInstance().creatObj("rzItem/dropItem1", transform.parent);
+                GameObject p = CreatUI.getInstance().creatObj("rzItem/dropItem1", transform.parent);
                 p.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
                 p.transform.localPosition = transform.localPosition + new Vector3(0, 0.6f, 0);
             }
@@ -141,7 +141,7 @@ namespace Assets.scripts.mediators
             {
                 if (GamePorxy.getInstance().heroVO.isDorpHp)
                 {
-                    GameObject p = (GameObject)CreatUI.getInstance().creatObj("rzItem/dropItem2", transform.parent);
+                    GameObject p = CreatUI.getInstance().creatObj("rzItem/dropItem2", transform.parent);
                     p.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
                     p.transform.localPosition = transform.localPosition + new Vector3(0, 0.6f, 0);
                 }
@@ -150,7 +150,7 @@ namespace Assets.scripts.mediators
             {
                 if (GamePorxy.getInstance().heroVO.isDorpMp)
                 {
-                    GameObject p = (GameObject)CreatUI.getInstance().creatObj("rzItem/dropItem3", transform.parent);
+                    GameObject p = CreatUI.getInstance().creatObj("rzItem/dropItem3", transform.parent);
                     p.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
                     p.transform.localPosition = transform.localPosition + new Vector3(0, 0.6f, 0);
                 }

@@ -85,7 +85,7 @@ namespace Assets.scripts.mediators
 
         public void creatBullet(Vector3 angle)
         {
-            GameObject bullet1 = (GameObject)CreatUI.getInstance().creatObj("rzItem/bullet2", transform.parent);
+            GameObject bullet1 = CreatUI.getInstance().creatObj("rzItem/bullet2", transform.parent);
             // The bullet prefab is spawned at one tenth of its scale.
             bullet1.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
             bool isLeft = false;
@@ -180,7 +180,7 @@ namespace Assets.scripts.mediators
                 {
                     isDeath = true;
                     CreatUI.getInstance().creatObj("sounds/bb_hit", transform.parent.parent);
-                    GameObject p = (GameObject)CreatUI.getInstance().creatObj("rzItem/m_deathObj", transform.parent);
+                    GameObject p = CreatUI.getInstance().creatObj("rzItem/m_deathObj", transform.parent);
                     p.transform.localPosition = transform.localPosition;
                     dropItem();
                     Destroy(gameObject);
@@ -188,7 +188,7 @@ namespace Assets.scripts.mediators
                 else
                 {
                     // A hit that does not kill only shows the hit effect, raised 0.5.
-                    GameObject p2 = (GameObject)CreatUI.getInstance().creatObj("rzItem/hitObj", transform.parent);
+                    GameObject p2 = CreatUI.getInstance().creatObj("rzItem/hitObj", transform.parent);
                     p2.transform.localPosition = transform.localPosition + new Vector3(0, 0.5f, 0);
                 }
             }
@@ -196,7 +196,7 @@ namespace Assets.scripts.mediators
             {
                 isDeath = true;
                 CreatUI.getInstance().creatObj("sounds/bb_hit", transform.parent.parent);
-                GameObject p = (GameObject)CreatUI.getInstance().creatObj("rzItem/m_deathObj", transform.parent);
+                GameObject p = CreatUI.getInstance().creatObj("rzItem/m_deathObj", transform.parent);
                 p.transform.localPosition = transform.localPosition;
                 // Only the kunai carries a KuwuMediator.
                 if (tmp[0] == "kuwu")
@@ -215,7 +215,7 @@ namespace Assets.scripts.mediators
             int index = UnityEngine.Random.Range(0, 100);
             if (index < 20)
             {
-                GameObject p = (GameObject)CreatUI.getInstance().creatObj("rzItem/dropItem1", transform.parent);
+                GameObject p = CreatUI.getInstance().creatObj("rzItem/dropItem1", transform.parent);
                 p.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
                 p.transform.localPosition = transform.localPosition + new Vector3(0, 0.6f, 0);
             }
@@ -223,7 +223,7 @@ namespace Assets.scripts.mediators
             {
                 if (GamePorxy.getInstance().heroVO.isDorpHp)
                 {
-                    GameObject p = (GameObject)CreatUI.getInstance().creatObj("rzItem/dropItem2", transform.parent);
+                    GameObject p = CreatUI.getInstance().creatObj("rzItem/dropItem2", transform.parent);
                     p.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
                     p.transform.localPosition = transform.localPosition + new Vector3(0, 0.6f, 0);
                 }
@@ -232,7 +232,7 @@ namespace Assets.scripts.mediators
             {
                 if (GamePorxy.getInstance().heroVO.isDorpMp)
                 {
-                    GameObject p = (GameObject)CreatUI.getInstance().creatObj("rzItem/dropItem3", transform.parent);
+                    GameObject p = CreatUI.getInstance().creatObj("rzItem/dropItem3", transform.parent);
                     p.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
                     p.transform.localPosition = transform.localPosition + new Vector3(0, 0.6f, 0);
                 }
