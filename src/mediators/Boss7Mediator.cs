@@ -214,23 +214,22 @@ namespace Assets.scripts.mediators
             {
                 return;
             }
-            int num = typeIndex;
-            if (num == 0)
+            if (typeIndex == 0)
             {
                 chongfeng();
                 return;
             }
-            if (num == 1)
+            if (typeIndex == 1)
             {
                 chongfeng();
                 return;
             }
-            if (num == 2)
+            if (typeIndex == 2)
             {
                 jump();
                 return;
             }
-            if (num != 3)
+            if (typeIndex != 3)
             {
                 return;
             }
