@@ -249,16 +249,16 @@ namespace Assets.scripts.mediators
 			creatBullet(new Vector3(0f, 0f, angle + 30f));
 			creatBullet(new Vector3(0f, 0f, angle - 30f));
 			CreatUI.getInstance().creatObj("sounds/bb_pao", this.transform.parent.parent);
-			GameObject gameObject = CreatUI.getInstance().creatObj("rzItem/bullet5", this.transform.parent);
-			gameObject.transform.localScale = new Vector3(2f, 2f, 2f);
-			gameObject.transform.eulerAngles = new Vector3(0f, 0f, 180f);
-			gameObject.GetComponent<Bullet3Mediator>().speed = 8f;
-			gameObject.transform.localPosition = base.transform.localPosition + new Vector3(1f, -0.5f, 0f);
-			GameObject gameObject2 = CreatUI.getInstance().creatObj("rzItem/bullet5", this.transform.parent);
-			gameObject2.transform.localScale = new Vector3(2f, 2f, 2f);
-			gameObject2.transform.eulerAngles = new Vector3(0f, 0f, 180f);
-			gameObject2.GetComponent<Bullet3Mediator>().speed = 8f;
-			gameObject2.transform.localPosition = base.transform.localPosition + new Vector3(-1f, -0.5f, 0f);
+			GameObject bullet = CreatUI.getInstance().creatObj("rzItem/bullet5", this.transform.parent);
+			bullet.transform.localScale = new Vector3(2f, 2f, 2f);
+			bullet.transform.eulerAngles = new Vector3(0f, 0f, 180f);
+			bullet.GetComponent<Bullet3Mediator>().speed = 8f;
+			bullet.transform.localPosition = base.transform.localPosition + new Vector3(1f, -0.5f, 0f);
+			GameObject bullet2 = CreatUI.getInstance().creatObj("rzItem/bullet5", this.transform.parent);
+			bullet2.transform.localScale = new Vector3(2f, 2f, 2f);
+			bullet2.transform.eulerAngles = new Vector3(0f, 0f, 180f);
+			bullet2.GetComponent<Bullet3Mediator>().speed = 8f;
+			bullet2.transform.localPosition = base.transform.localPosition + new Vector3(-1f, -0.5f, 0f);
 			fireIndex++;
 		}
 
@@ -281,15 +281,15 @@ namespace Assets.scripts.mediators
 			creatBullet(new Vector3(0f, 0f, angle + 30f));
 			creatBullet(new Vector3(0f, 0f, angle - 30f));
 			CreatUI.getInstance().creatObj("sounds/bb_pao", this.transform.parent.parent);
-			GameObject gameObject = CreatUI.getInstance().creatObj("rzItem/bullet3", this.transform.parent);
-			gameObject.transform.localScale = new Vector3(2f, 2f, 2f);
-			gameObject.transform.localPosition = base.transform.localPosition + new Vector3(1f, 0.5f, 0f);
-			GameObject gameObject2 = CreatUI.getInstance().creatObj("rzItem/bullet3", this.transform.parent);
-			gameObject2.transform.localScale = new Vector3(2f, 2f, 2f);
-			gameObject2.transform.localPosition = base.transform.localPosition + new Vector3(-1f, 0.5f, 0f);
-			GameObject gameObject3 = CreatUI.getInstance().creatObj("rzItem/bullet3", this.transform.parent);
-			gameObject3.transform.localScale = new Vector3(2f, 2f, 2f);
-			gameObject3.transform.localPosition = base.transform.localPosition + new Vector3(0f, 0.5f, 0f);
+			GameObject bullet = CreatUI.getInstance().creatObj("rzItem/bullet3", this.transform.parent);
+			bullet.transform.localScale = new Vector3(2f, 2f, 2f);
+			bullet.transform.localPosition = base.transform.localPosition + new Vector3(1f, 0.5f, 0f);
+			GameObject bullet2 = CreatUI.getInstance().creatObj("rzItem/bullet3", this.transform.parent);
+			bullet2.transform.localScale = new Vector3(2f, 2f, 2f);
+			bullet2.transform.localPosition = base.transform.localPosition + new Vector3(-1f, 0.5f, 0f);
+			GameObject bullet3 = CreatUI.getInstance().creatObj("rzItem/bullet3", this.transform.parent);
+			bullet3.transform.localScale = new Vector3(2f, 2f, 2f);
+			bullet3.transform.localPosition = base.transform.localPosition + new Vector3(0f, 0.5f, 0f);
 			fireIndex++;
 		}
 
@@ -307,7 +307,7 @@ namespace Assets.scripts.mediators
 			doNum = 23;
 			float angle;
 			float angle2 = Mathf.Atan((GamePorxy.getInstance().myPlyer.transform.position.y - base.transform.position.y) / (GamePorxy.getInstance().myPlyer.transform.position.x - base.transform.position.x));
-			bool flag = false;
+			bool isLeft = false;
 			if (GamePorxy.getInstance().myPlyer.transform.position.x >= base.transform.position.x)
 			{
 				angle = angle2 * 180f / 3.14f;
@@ -315,19 +315,19 @@ namespace Assets.scripts.mediators
 			else
 			{
 				angle = 0f - angle2 * 180f / 3.14f;
-				flag = true;
+				isLeft = true;
 			}
 			CreatUI.getInstance().creatObj("sounds/bb_dianqiu", this.transform.parent.parent);
-			GameObject gameObject = CreatUI.getInstance().creatObj("rzItem/bullet4", this.transform.parent);
-			gameObject.transform.localScale = new Vector3(0.3f, 0.3f, 0.3f);
-			gameObject.transform.localPosition = base.transform.localPosition + new Vector3(0f, 0f, 0f);
-			if (flag)
+			GameObject bullet = CreatUI.getInstance().creatObj("rzItem/bullet4", this.transform.parent);
+			bullet.transform.localScale = new Vector3(0.3f, 0.3f, 0.3f);
+			bullet.transform.localPosition = base.transform.localPosition + new Vector3(0f, 0f, 0f);
+			if (isLeft)
 			{
-				gameObject.transform.eulerAngles = new Vector3(0f, 180f, 0f) + new Vector3(0f, 0f, angle);
+				bullet.transform.eulerAngles = new Vector3(0f, 180f, 0f) + new Vector3(0f, 0f, angle);
 			}
 			else
 			{
-				gameObject.transform.eulerAngles = new Vector3(0f, 0f, angle);
+				bullet.transform.eulerAngles = new Vector3(0f, 0f, angle);
 			}
 			fireIndex++;
 		}
@@ -344,23 +344,23 @@ namespace Assets.scripts.mediators
 		/// </summary>
 		public void creatBullet(Vector3 angle)
 		{
-			GameObject gameObject = CreatUI.getInstance().creatObj("rzItem/bullet2", this.transform.parent);
-			gameObject.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
+			GameObject bullet = CreatUI.getInstance().creatObj("rzItem/bullet2", this.transform.parent);
+			bullet.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
 			bool isLeft = false;
 			if (base.transform.position.x >= GamePorxy.getInstance().myPlyer.transform.position.x)
 			{
 				isLeft = true;
 			}
-			gameObject.GetComponent<Bullet2Mediator>().isLeft = isLeft;
+			bullet.GetComponent<Bullet2Mediator>().isLeft = isLeft;
 			if (isLeft)
 			{
-				gameObject.transform.eulerAngles = new Vector3(0f, 180f, 0f) + angle;
-				gameObject.transform.localPosition = new Vector3(base.transform.localPosition.x - 0.85f, base.transform.localPosition.y, 0f);
+				bullet.transform.eulerAngles = new Vector3(0f, 180f, 0f) + angle;
+				bullet.transform.localPosition = new Vector3(base.transform.localPosition.x - 0.85f, base.transform.localPosition.y, 0f);
 			}
 			else
 			{
-				gameObject.transform.eulerAngles = angle;
-				gameObject.transform.localPosition = new Vector3(base.transform.localPosition.x + 0.85f, base.transform.localPosition.y, 0f);
+				bullet.transform.eulerAngles = angle;
+				bullet.transform.localPosition = new Vector3(base.transform.localPosition.x + 0.85f, base.transform.localPosition.y, 0f);
 			}
 		}
 
@@ -451,20 +451,20 @@ namespace Assets.scripts.mediators
 			}
 			// Collider names follow a "prefix_rest" pattern. Only the prefix selects the damage
 			// source.
-			string[] array = coll.gameObject.name.Split('_');
-			if (array[0] == "dg" || array[0] == "kuwu" || array[0] == "jnp")
+			string[] nameArr = coll.gameObject.name.Split('_');
+			if (nameArr[0] == "dg" || nameArr[0] == "kuwu" || nameArr[0] == "jnp")
 			{
-				if (array[0] == "dg")
+				if (nameArr[0] == "dg")
 				{
 					Dispatcher.getInstance().dispatchEvent(GlobalEvent.ACTION_ATTACK_BACK);
 					hp--;
 				}
-				else if (array[0] == "kuwu")
+				else if (nameArr[0] == "kuwu")
 				{
 					coll.gameObject.GetComponent<KuwuMediator>().remove();
 					hp--;
 				}
-				else if (array[0] == "jnp")
+				else if (nameArr[0] == "jnp")
 				{
 					if (hp > 40)
 					{
@@ -497,14 +497,14 @@ namespace Assets.scripts.mediators
 					GamePorxy.getInstance().myPlyer.GetComponent<PlayerMediator>().isRightMove = false;
 					return;
 				}
-				GameObject gameObject = CreatUI.getInstance().creatObj("rzItem/hitObj", base.transform.parent);
+				GameObject hitObj = CreatUI.getInstance().creatObj("rzItem/hitObj", base.transform.parent);
 				if (base.transform.position.x >= GamePorxy.getInstance().myPlyer.transform.position.x)
 				{
-					gameObject.transform.localPosition = base.transform.localPosition - new Vector3(1f, 0f, 0f);
+					hitObj.transform.localPosition = base.transform.localPosition - new Vector3(1f, 0f, 0f);
 				}
 				else
 				{
-					gameObject.transform.localPosition = base.transform.localPosition + new Vector3(1f, 0f, 0f);
+					hitObj.transform.localPosition = base.transform.localPosition + new Vector3(1f, 0f, 0f);
 				}
 				// Exact equality means the phase change only fires when hp lands exactly on 40 or
 				// 20. Both dg and kuwu hits step by 1, and jnp snaps to these values, so it always

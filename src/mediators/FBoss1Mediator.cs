@@ -27,9 +27,9 @@ namespace Assets.scripts.mediators
 				base.transform.eulerAngles = new Vector3(0f, 0f, 0f);
 			}
 			// Fixed at 2. The case-1 branch below is never taken with this value.
-			int num = 2;
-			playAnimator("attack" + num);
-			switch (num)
+			int index = 2;
+			playAnimator("attack" + index);
+			switch (index)
 			{
 			case 1:
 				invoke(creatDaoguang, attackYC);
@@ -47,21 +47,21 @@ namespace Assets.scripts.mediators
 			if (!isDeath)
 			{
 				CreatUI.getInstance().creatObj("sounds/bb_kuwu", base.transform.parent.parent);
-				GameObject gameObject = CreatUI.getInstance().creatObj("cs/skillQiu", base.transform.parent);
-				gameObject.transform.localScale = new Vector3(1.5f, 1.5f, 1.5f);
-				gameObject.transform.eulerAngles = base.transform.eulerAngles;
-				gameObject.GetComponent<Bullet7Mediator>().isFire = true;
+				GameObject bullet = CreatUI.getInstance().creatObj("cs/skillQiu", base.transform.parent);
+				bullet.transform.localScale = new Vector3(1.5f, 1.5f, 1.5f);
+				bullet.transform.eulerAngles = base.transform.eulerAngles;
+				bullet.GetComponent<Bullet7Mediator>().isFire = true;
 				// Facing is encoded only as Y rotation 0 or 180, set in doAttack. That decides the
 				// side of the spawn point.
 				if (base.transform.eulerAngles.y == 180f)
 				{
-					gameObject.GetComponent<Bullet7Mediator>().isLeft = true;
-					gameObject.transform.localPosition = new Vector3(base.transform.localPosition.x - 1.5f, base.transform.localPosition.y + 0.65f, 0f);
+					bullet.GetComponent<Bullet7Mediator>().isLeft = true;
+					bullet.transform.localPosition = new Vector3(base.transform.localPosition.x - 1.5f, base.transform.localPosition.y + 0.65f, 0f);
 				}
 				else
 				{
-					gameObject.GetComponent<Bullet7Mediator>().isLeft = false;
-					gameObject.transform.localPosition = new Vector3(base.transform.localPosition.x + 1.5f, base.transform.localPosition.y + 0.65f, 0f);
+					bullet.GetComponent<Bullet7Mediator>().isLeft = false;
+					bullet.transform.localPosition = new Vector3(base.transform.localPosition.x + 1.5f, base.transform.localPosition.y + 0.65f, 0f);
 				}
 			}
 		}

@@ -68,18 +68,18 @@ namespace Assets.scripts.mediators
 			if (!isDeath)
 			{
 				CreatUI.getInstance().creatObj("sounds/bb_jg", base.transform.parent.parent);
-				GameObject gameObject = CreatUI.getInstance().creatObj("rzItem/jg", base.transform.parent);
-				gameObject.transform.localScale = new Vector3(0.5f, 4f, 1f);
+				GameObject jg = CreatUI.getInstance().creatObj("rzItem/jg", base.transform.parent);
+				jg.transform.localScale = new Vector3(0.5f, 4f, 1f);
 				// The laser is tilted 30° on top of the boss's facing, so it slants the same way
 				// relative to the direction the boss faces.
-				gameObject.transform.eulerAngles = base.transform.eulerAngles + new Vector3(0f, 0f, 30f);
+				jg.transform.eulerAngles = base.transform.eulerAngles + new Vector3(0f, 0f, 30f);
 				if (base.transform.eulerAngles.y == 180f)
 				{
-					gameObject.transform.localPosition = new Vector3(base.transform.localPosition.x - 2f, base.transform.localPosition.y + 0.45f, 0f);
+					jg.transform.localPosition = new Vector3(base.transform.localPosition.x - 2f, base.transform.localPosition.y + 0.45f, 0f);
 				}
 				else
 				{
-					gameObject.transform.localPosition = new Vector3(base.transform.localPosition.x + 2f, base.transform.localPosition.y + 0.45f, 0f);
+					jg.transform.localPosition = new Vector3(base.transform.localPosition.x + 2f, base.transform.localPosition.y + 0.45f, 0f);
 				}
 			}
 		}
@@ -89,19 +89,19 @@ namespace Assets.scripts.mediators
 			if (!isDeath)
 			{
 				CreatUI.getInstance().creatObj("sounds/bb_kuwu", base.transform.parent.parent);
-				GameObject gameObject = CreatUI.getInstance().creatObj("cs/skillQiu", base.transform.parent);
-				gameObject.transform.localScale = new Vector3(2.5f, 2.5f, 2.5f);
-				gameObject.transform.eulerAngles = base.transform.eulerAngles;
-				gameObject.GetComponent<Bullet7Mediator>().isFire = true;
+				GameObject bullet = CreatUI.getInstance().creatObj("cs/skillQiu", base.transform.parent);
+				bullet.transform.localScale = new Vector3(2.5f, 2.5f, 2.5f);
+				bullet.transform.eulerAngles = base.transform.eulerAngles;
+				bullet.GetComponent<Bullet7Mediator>().isFire = true;
 				if (base.transform.eulerAngles.y == 180f)
 				{
-					gameObject.GetComponent<Bullet7Mediator>().isLeft = true;
-					gameObject.transform.localPosition = new Vector3(base.transform.localPosition.x - 1.5f, base.transform.localPosition.y + 1.7f, 0f);
+					bullet.GetComponent<Bullet7Mediator>().isLeft = true;
+					bullet.transform.localPosition = new Vector3(base.transform.localPosition.x - 1.5f, base.transform.localPosition.y + 1.7f, 0f);
 				}
 				else
 				{
-					gameObject.GetComponent<Bullet7Mediator>().isLeft = false;
-					gameObject.transform.localPosition = new Vector3(base.transform.localPosition.x + 1.5f, base.transform.localPosition.y + 1.7f, 0f);
+					bullet.GetComponent<Bullet7Mediator>().isLeft = false;
+					bullet.transform.localPosition = new Vector3(base.transform.localPosition.x + 1.5f, base.transform.localPosition.y + 1.7f, 0f);
 				}
 			}
 		}

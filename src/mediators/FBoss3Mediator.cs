@@ -82,11 +82,11 @@ namespace Assets.scripts.mediators
 				CreatUI.getInstance().creatObj("sounds/bb_jidi", base.transform.parent.parent);
 				// Parented to the boss, so the shock wave moves with it. The "mdg_" name prefix is
 				// presumably what lets other colliders recognise it.
-				GameObject gameObject = CreatUI.getInstance().creatObj("eff/jump", base.transform);
-				gameObject.name = "mdg_1";
-				gameObject.transform.localScale = new Vector3(2f, 2f, 2f);
-				gameObject.transform.eulerAngles = new Vector3(100f, 0f, 0f);
-				gameObject.transform.localPosition = new Vector3(2f, 0f, 0f);
+				GameObject dg = CreatUI.getInstance().creatObj("eff/jump", base.transform);
+				dg.name = "mdg_1";
+				dg.transform.localScale = new Vector3(2f, 2f, 2f);
+				dg.transform.eulerAngles = new Vector3(100f, 0f, 0f);
+				dg.transform.localPosition = new Vector3(2f, 0f, 0f);
 				Dispatcher.getInstance().dispatchEvent(GlobalEvent.FYZHENGPING, 2);
 			}
 		}

@@ -28,9 +28,9 @@ namespace Assets.scripts.mediators
 				base.transform.eulerAngles = new Vector3(0f, 0f, 0f);
 			}
 			// Returns 1 to 3. The upper bound is exclusive.
-			int num = Random.Range(1, 4);
-			playAnimator("attack" + num);
-			switch (num)
+			int index = Random.Range(1, 4);
+			playAnimator("attack" + index);
+			switch (index)
 			{
 			case 1:
 				invoke(creatDaoguang, attackYC);
@@ -53,25 +53,25 @@ namespace Assets.scripts.mediators
 		{
 			if (!isDeath)
 			{
-				Vector3 vector = new Vector3(0f, 1f, 0f);
+				Vector3 offset = new Vector3(0f, 1f, 0f);
 				if (obj != null)
 				{
-					vector = (Vector3)obj;
+					offset = (Vector3)obj;
 				}
 				CreatUI.getInstance().creatObj("sounds/bb_attack", base.transform.parent.parent);
-				GameObject gameObject = CreatUI.getInstance().creatObj("eff/dg", base.transform.parent);
-				gameObject.name = "b4dg_1";
-				gameObject.transform.localScale = new Vector3(2f, 2f, 2f);
-				gameObject.transform.eulerAngles = base.transform.eulerAngles;
-				if (gameObject.transform.eulerAngles.y == 0f)
+				GameObject dg = CreatUI.getInstance().creatObj("eff/dg", base.transform.parent);
+				dg.name = "b4dg_1";
+				dg.transform.localScale = new Vector3(2f, 2f, 2f);
+				dg.transform.eulerAngles = base.transform.eulerAngles;
+				if (dg.transform.eulerAngles.y == 0f)
 				{
-					gameObject.transform.localPosition = base.transform.localPosition + new Vector3(vector.x, vector.y, vector.z);
+					dg.transform.localPosition = base.transform.localPosition + offset;
 				}
 				else
 				{
 					// Facing left mirrors x only. Subtracting (x, -y, z) keeps y above the boss.
 					// For example, (1,1,0) becomes (-1,+1,0).
-					gameObject.transform.localPosition = base.transform.localPosition - new Vector3(vector.x, 0f - vector.y, vector.z);
+					dg.transform.localPosition = base.transform.localPosition - new Vector3(offset.x, 0f - offset.y, offset.z);
 				}
 			}
 		}
