@@ -22,15 +22,15 @@ namespace Assets.scripts.mediators
             // first frames until startHandler re-enables it on BOSS_SHOW.
             animation = base.GetComponent<SkeletonAnimation>();
             animation.state.SetAnimation(0, "Appear", false);
-            invoke(new Action<object>(stopHandler), 0.075f, null);
+            invoke(stopHandler, 0.075f);
             // Overrides the field initializer of 60; this is the hp actually used in play.
             hp = 20;
-            invoke(new Action<object>(runEnterHandler), 0.1f, null);
+            invoke(runEnterHandler, 0.1f);
             // These three listeners are removed in OnDestroy; any listener added here needs a
             // matching removal there.
-            Dispatcher.getInstance().addEventListener(GlobalEvent.BOSS_SHOW, new Action<GEvent>(bossShowHandler));
-            Dispatcher.getInstance().addEventListener(GlobalEvent.BOSS_RUN, new Action<GEvent>(bossRunHandler));
-            Dispatcher.getInstance().addEventListener(GlobalEvent.QZ_DEATH, new Action<GEvent>(qzBossDeath));
+            Dispatcher.getInstance().addEventListener(GlobalEvent.BOSS_SHOW, bossShowHandler);
+            Dispatcher.getInstance().addEventListener(GlobalEvent.BOSS_RUN, bossRunHandler);
+            Dispatcher.getInstance().addEventListener(GlobalEvent.QZ_DEATH, qzBossDeath);
         }
 
         /// <summary>
@@ -59,9 +59,9 @@ namespace Assets.scripts.mediators
         {
             // Removal passes new delegates; this relies on the Dispatcher matching handlers by
             // target and method rather than by instance.
-            Dispatcher.getInstance().removeEventListener(GlobalEvent.BOSS_SHOW, new Action<GEvent>(bossShowHandler));
-            Dispatcher.getInstance().removeEventListener(GlobalEvent.QZ_DEATH, new Action<GEvent>(qzBossDeath));
-            Dispatcher.getInstance().removeEventListener(GlobalEvent.BOSS_RUN, new Action<GEvent>(bossRunHandler));
+            Dispatcher.getInstance().removeEventListener(GlobalEvent.BOSS_SHOW, bossShowHandler);
+            Dispatcher.getInstance().removeEventListener(GlobalEvent.QZ_DEATH, qzBossDeath);
+            Dispatcher.getInstance().removeEventListener(GlobalEvent.BOSS_RUN, bossRunHandler);
         }
 
         private void bossShowHandler(GEvent evt)
@@ -81,7 +81,7 @@ namespace Assets.scripts.mediators
             {
                 return;
             }
-            invoke(new Action<object>(run), 1f, null);
+            invoke(run, 1f);
         }
 
         private void stopHandler(object obj)
@@ -99,10 +99,10 @@ namespace Assets.scripts.mediators
                 skeleton.A -= 0.1f;
                 if (base.GetComponent<SkeletonAnimation>().Skeleton.A > 0)
                 {
-                    invoke(new Action<object>(runEnterHandler), 0.1f, null);
+                    invoke(runEnterHandler, 0.1f);
                     return;
                 }
-                invoke(new Action<object>(overHandler), 1f, null);
+                invoke(overHandler, 1f);
                 return;
             }
             else if (isDeath == true)
@@ -127,7 +127,7 @@ namespace Assets.scripts.mediators
                     isRemove = true;
                     animation.state.SetAnimation(0, "Die", false);
                 }
-                invoke(new Action<object>(runEnterHandler), 0.1f, null);
+                invoke(runEnterHandler, 0.1f);
                 return;
             }
             else
@@ -164,7 +164,7 @@ namespace Assets.scripts.mediators
                 // This handler reschedules itself every 0.1 s for the whole life of the boss; it
                 // is the single timer that drives idle, death and fade-out, so every branch must
                 // re-invoke or hand off to overHandler.
-                invoke(new Action<object>(runEnterHandler), 0.1f, null);
+                invoke(runEnterHandler, 0.1f);
                 return;
             }
         }
@@ -187,8 +187,8 @@ namespace Assets.scripts.mediators
         public void startHandler()
         {
             animation.enabled = true;
-            invoke(new Action<object>(addZL), 0.1f, null);
-            invoke(new Action<object>(zhengping), 0.4f, null);
+            invoke(addZL, 0.1f);
+            invoke(zhengping, 0.4f);
         }
 
         private void addZL(object obj)
@@ -263,7 +263,7 @@ namespace Assets.scripts.mediators
             {
                 isLeft = false;
             }
-            invoke(new Action<object>(moveStop), 0.5f, null);
+            invoke(moveStop, 0.5f);
         }
 
         private void jump()
@@ -294,8 +294,8 @@ namespace Assets.scripts.mediators
                 base.GetComponent<Rigidbody2D>().AddForce(Vector3.right * 1000f);
                 base.GetComponent<Rigidbody2D>().AddForce(Vector3.up * 1000f);
             }
-            invoke(new Action<object>(jumpOverHandler), 0.3f, null);
-            invoke(new Action<object>(zhengping), 0.5f, null);
+            invoke(jumpOverHandler, 0.3f);
+            invoke(zhengping, 0.5f);
         }
 
         private void jumpOverHandler(object obj)
@@ -377,7 +377,7 @@ namespace Assets.scripts.mediators
             // Charging ends here; the beam follows 0.1 s later, then stopNum gives the idle pause.
             isRun = false;
             animation.state.SetAnimation(0, "Attack_F", false);
-            invoke(new Action<object>(creatJG), 0.1f, null);
+            invoke(creatJG, 0.1f);
             stopNum = 10;
         }
 
@@ -408,7 +408,7 @@ namespace Assets.scripts.mediators
                 return;
             }
             animation.state.SetAnimation(0, "Idle", true);
-            invoke(new Action<object>(changeDirHandler), 0.3f, null);
+            invoke(changeDirHandler, 0.3f);
         }
 
         private void changeDirHandler(object obj)
@@ -418,7 +418,7 @@ namespace Assets.scripts.mediators
                 return;
             }
             animation.state.SetAnimation(0, "Attack_F", false);
-            invoke(new Action<object>(changeDirOKHandler), 0.3f, null);
+            invoke(changeDirOKHandler, 0.3f);
         }
 
         private void changeDirOKHandler(object obj = null)
@@ -485,7 +485,7 @@ namespace Assets.scripts.mediators
                         // restores normal speed, and invoke timing may itself be affected by the
                         // scale.
                         Time.timeScale = 0.4f;
-                        invoke(new Action<object>(removeTimeScale), 1f, null);
+                        invoke(removeTimeScale, 1f);
                     }
                     base.GetComponent<Rigidbody2D>().Sleep();
                     base.GetComponent<Rigidbody2D>().WakeUp();
@@ -516,7 +516,7 @@ namespace Assets.scripts.mediators
                     base.GetComponent<SkeletonAnimation>().Skeleton.R = 1;
                     base.GetComponent<SkeletonAnimation>().Skeleton.G = 0.5f;
                     base.GetComponent<SkeletonAnimation>().Skeleton.B = 0.5f;
-                    invoke(new Action<object>(bossHurtBackHandler), 0.1f, null);
+                    invoke(bossHurtBackHandler, 0.1f);
                 }
             }
         }

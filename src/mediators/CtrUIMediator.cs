@@ -215,7 +215,7 @@ namespace Assets.scripts.mediators
                     keyLabel[index].GetComponent<UILabel>().text = GamePorxy.getInstance().languageDic[GamePorxy.getInstance().languageId]["set"];
                     keyLabel[index].GetComponent<UILabel>().color = new Color(0.9f, 0.9f, 0.9f, 1);
                     chooseKeyId = 100;
-                    invoke(new Action<object>(setKeyId), 0.1f, keyLabel[index]);
+                    invoke(setKeyId, 0.1f, keyLabel[index]);
                 }
             }
         }
@@ -238,9 +238,9 @@ namespace Assets.scripts.mediators
                 {
                     isChange = false;
                     keyLabel[i].GetComponent<UILabel>().color = new Color(1, 0.5f, 0.5f, 1);
-                    invoke(new Action<object>(txtWriteColorBack), 0.2f, i);
-                    invoke(new Action<object>(txtRedColorBack), 0.4f, i);
-                    invoke(new Action<object>(txtWriteColorBack), 0.6f, i);
+                    invoke(txtWriteColorBack, 0.2f, i);
+                    invoke(txtRedColorBack, 0.4f, i);
+                    invoke(txtWriteColorBack, 0.6f, i);
                 }
             }
             if (isChange)

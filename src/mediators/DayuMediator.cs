@@ -64,7 +64,7 @@ namespace Assets.scripts.mediators
                 dy1.GetComponent<SpriteRenderer>().color -= new Color(0, 0.5f, 0.5f, 0);
                 dy2.GetComponent<SpriteRenderer>().color -= new Color(0, 0.5f, 0.5f, 0);
                 dy3.GetComponent<SpriteRenderer>().color -= new Color(0, 0.5f, 0.5f, 0);
-                invoke(new Action<object>(colorBackHandler), 0.1f, null);
+                invoke(colorBackHandler, 0.1f);
                 index++;
                 // Pickup counts: 2 on ordinary hits, 9 on hits 4, 8 and 12, and 14 on the breaking
                 // 13th hit. That is 9 × 2 + 3 × 9 + 14 = 59 in total.

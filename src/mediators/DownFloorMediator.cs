@@ -31,7 +31,7 @@ namespace Assets.scripts.mediators
             if (GamePorxy.getInstance().myPlyer != null && coll.gameObject == GamePorxy.getInstance().myPlyer.gameObject && coll.contacts[0].normal.y < 0)
             {
                 isDown = true;
-                invoke(new Action<object>(downHandler), 1.5f, null);
+                invoke(downHandler, 1.5f);
             }
         }
 
@@ -41,7 +41,7 @@ namespace Assets.scripts.mediators
             GetComponent<Rigidbody2D>().constraints = ~RigidbodyConstraints2D.FreezePositionX;
             // This second assignment replaces the first, so only the Y freeze is cleared.
             GetComponent<Rigidbody2D>().constraints = ~RigidbodyConstraints2D.FreezePositionY;
-            invoke(new Action<object>(remove), 4, null);
+            invoke(remove, 4);
         }
         private void remove(object obj)
         {

@@ -35,7 +35,7 @@ namespace Assets.scripts.mediators
             // waits 2 s.
             bai.GetComponent<UISprite>().alpha = 0.9f;
             danchu(bai, 0, 0.015f, 0f, null);
-            invoke(new Action<object>(showMsg), 2, null);
+            invoke(showMsg, 2);
         }
         public void OnDestroy()
         {
@@ -47,7 +47,7 @@ namespace Assets.scripts.mediators
             if (index > 3)
             {
                 end.GetComponent<UILabel>().alpha = 1;
-                invoke(new Action<object>(backStart), 2, null);
+                invoke(backStart, 2);
             }
             else
             {
@@ -69,7 +69,7 @@ namespace Assets.scripts.mediators
             }
             else
             {
-                invoke(new Action<object>(showPic), 0.02f, null);
+                invoke(showPic, 0.02f);
             }
         }
         private void showWord(object obj = null)
@@ -80,11 +80,11 @@ namespace Assets.scripts.mediators
             wordIndex++;
             if (wordIndex >= charArr.Length)
             {
-                invoke(new Action<object>(showMsg), 2, null);
+                invoke(showMsg, 2);
             }
             else
             {
-                invoke(new Action<object>(showWord), 0.15f, null);
+                invoke(showWord, 0.15f);
             }
         }
         private void backStart(object obj)
