@@ -5,7 +5,6 @@ using Assets.scripts.model;
 using Spine;
 using Spine.Unity;
 using System;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 
 namespace Assets.scripts.mediators
@@ -93,10 +92,9 @@ namespace Assets.scripts.mediators
         {
             if (isRemove == true)
             {
-                var skeleton = base.GetComponent<SkeletonAnimation>().Skeleton;
                 // Fade-out step: 0.1 alpha every 0.1 s, so a fully opaque skeleton reaches zero
                 // after about ten ticks (one second), then overHandler runs one second later.
-                skeleton.A -= 0.1f;
+                base.GetComponent<SkeletonAnimation>().Skeleton.A -= 0.1f;
                 if (base.GetComponent<SkeletonAnimation>().Skeleton.A > 0)
                 {
                     invoke(runEnterHandler, 0.1f);
@@ -157,7 +155,7 @@ namespace Assets.scripts.mediators
                         // Range with int bounds excludes the maximum, so typeIndex is only 0, 1 or
                         // 2; two of three picks charge and one jumps, and the typeIndex 3 branch
                         // in run is never reached from here.
-                        typeIndex = global::UnityEngine.Random.Range(0, 3);
+                        typeIndex = UnityEngine.Random.Range(0, 3);
                         run(null);
                     }
                 }
@@ -175,7 +173,7 @@ namespace Assets.scripts.mediators
             // dialogue started and player input and movement stopped.
             if (GamePorxy.getInstance().mapId == 620)
             {
-                UnityEngine.GameObject.Find("Main Camera").GetComponent<CameraControl>().isJqDownLeft = false;
+                GameObject.Find("Main Camera").GetComponent<CameraControl>().isJqDownLeft = false;
                 Dispatcher.getInstance().dispatchEvent(GlobalEvent.TALK_START);
                 GamePorxy.getInstance().myPlyer.GetComponent<HeroControl>().isCtr = false;
                 GamePorxy.getInstance().myPlyer.GetComponent<PlayerMediator>().isLeftMove = false;
