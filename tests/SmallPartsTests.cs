@@ -19,7 +19,7 @@ namespace Tests
             string dir = Path.Combine(Path.GetTempPath(), "opener-" + Guid.NewGuid());
             Directory.CreateDirectory(dir);
             string opener = Path.Combine(dir, "xdg-open"), seen = Path.Combine(dir, "seen.txt");
-            File.WriteAllText(opener, "#!/bin/sh\necho \"$1\" > " + seen + "\n");
+            File.WriteAllText(opener, "#!/bin/sh\necho \"$1\" > " + seen + ".part && mv " + seen + ".part " + seen + "\n");
             File.SetUnixFileMode(opener, UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
             string path = Environment.GetEnvironmentVariable("PATH");
             Environment.SetEnvironmentVariable("PATH", dir + ":" + path);
