@@ -163,7 +163,7 @@ namespace Assets.scripts.mediators
             jumpNum = 0;
         }
 
-        private void bossJumpOverHanler(object obj)
+        private void bossJumpOverHandler(object obj)
         {
 
             isJump = false;
@@ -175,7 +175,7 @@ namespace Assets.scripts.mediators
             isDown = true;
             isJump = true;
         }
-        private void jumpDownOverHanler(object obj)
+        private void jumpDownOverHandler(object obj)
         {
             isDown = false;
             isJump = false;

@@ -46,7 +46,7 @@ namespace Assets.scripts.mediators
             Dispatcher.getInstance().addEventListener(GlobalEvent.CTR_LEFT, leftHandler);
             Dispatcher.getInstance().addEventListener(GlobalEvent.CTR_RIGHT, rightHandler);
             Dispatcher.getInstance().addEventListener(GlobalEvent.CTR_JUMP, enterHandler);
-            Dispatcher.getInstance().addEventListener(GlobalEvent.CTR_ESC, esxHandler);
+            Dispatcher.getInstance().addEventListener(GlobalEvent.CTR_ESC, escHandler);
             showJiantou(true);
         }
 
@@ -58,7 +58,7 @@ namespace Assets.scripts.mediators
             Dispatcher.getInstance().removeEventListener(GlobalEvent.CTR_LEFT, leftHandler);
             Dispatcher.getInstance().removeEventListener(GlobalEvent.CTR_RIGHT, rightHandler);
             Dispatcher.getInstance().removeEventListener(GlobalEvent.CTR_JUMP, enterHandler);
-            Dispatcher.getInstance().removeEventListener(GlobalEvent.CTR_ESC, esxHandler);
+            Dispatcher.getInstance().removeEventListener(GlobalEvent.CTR_ESC, escHandler);
         }
 
         private void leftHandler(GEvent evt)
@@ -233,7 +233,7 @@ namespace Assets.scripts.mediators
             }
         }
 
-        private void esxHandler(GEvent evt)
+        private void escHandler(GEvent evt)
         {
             if (isExit)
             {

@@ -49,7 +49,7 @@ namespace Assets.scripts.mediators
 
             Dispatcher.getInstance().addEventListener(GlobalEvent.SHOW_START_UI, showStartHandler);
             Dispatcher.getInstance().addEventListener(GlobalEvent.SHOW_LA_UI, showLaHandler);
-            Dispatcher.getInstance().addEventListener(GlobalEvent.SHOW_CTR_UI, showCtrandler);
+            Dispatcher.getInstance().addEventListener(GlobalEvent.SHOW_CTR_UI, showCtrHandler);
             Dispatcher.getInstance().addEventListener(GlobalEvent.SHOW_SAVE_UI, showSaveHandler);
             Dispatcher.getInstance().addEventListener(GlobalEvent.SHOW_SAVE_UI_DLC1, showSavedlc1Handler);
 
@@ -60,7 +60,7 @@ namespace Assets.scripts.mediators
         {
             Dispatcher.getInstance().removeEventListener(GlobalEvent.SHOW_START_UI, showStartHandler);
             Dispatcher.getInstance().removeEventListener(GlobalEvent.SHOW_LA_UI, showLaHandler);
-            Dispatcher.getInstance().removeEventListener(GlobalEvent.SHOW_CTR_UI, showCtrandler);
+            Dispatcher.getInstance().removeEventListener(GlobalEvent.SHOW_CTR_UI, showCtrHandler);
             Dispatcher.getInstance().removeEventListener(GlobalEvent.SHOW_SAVE_UI, showSaveHandler);
             Dispatcher.getInstance().removeEventListener(GlobalEvent.SHOW_SAVE_UI_DLC1, showSavedlc1Handler);
         }
@@ -138,7 +138,7 @@ namespace Assets.scripts.mediators
             GetComponent<HeroControl>().isCtr = true;
             laUI.GetComponent<LaUIMediator>().isExit = false;
         }
-        private void showCtrandler(GEvent evt)
+        private void showCtrHandler(GEvent evt)
         {
             GetComponent<HeroControl>().isCtr = false;
             startUI.GetComponent<StartUIMediator>().isExit = true;

@@ -120,7 +120,7 @@ namespace Assets.scripts.mediators
             invoke(remove, 4);
         }
 
-        private void remove(object ojb)
+        private void remove(object obj)
         {
             GameObject.Destroy(this.gameObject);
         }
