@@ -491,8 +491,8 @@ namespace Assets.scripts.mediators
                 if (isBoss)
                 {
                     CreatUI.getInstance().creatObj("sounds/bb_ding", transform.parent.parent);
-                    GameObject dd = CreatUI.getInstance().creatScene("music/ws");
-                    dd.transform.parent = transform.parent.parent;
+                    GameObject music = CreatUI.getInstance().creatScene("music/ws");
+                    music.transform.parent = transform.parent.parent;
                     // The boss stays on screen for the slow-motion finish: gravity off and the
                     // collider turned into a trigger so it no longer falls or blocks. Its removal
                     // and drops happen in removeTimeScale.
@@ -541,9 +541,9 @@ namespace Assets.scripts.mediators
                         Dispatcher.getInstance().dispatchEvent(GlobalEvent.CHANGE_MP);
                     }
                     CreatUI.getInstance().creatObj("sounds/bb_mdeath", transform.parent.parent);
-                    GameObject m38 = CreatUI.getInstance().creatObj("eff/mDead", transform.parent);
-                    m38.transform.position = transform.position + new Vector3(0, 0.5f, 0);
-                    m38.transform.localScale = new Vector3(1.5f, 1.5f, 1.5f);
+                    GameObject mDead = CreatUI.getInstance().creatObj("eff/mDead", transform.parent);
+                    mDead.transform.position = transform.position + new Vector3(0, 0.5f, 0);
+                    mDead.transform.localScale = new Vector3(1.5f, 1.5f, 1.5f);
                     // A normal enemy is destroyed in the same call that kills it, so no later
                     // timer for it (hurtBack, attack cooldown) should touch the object.
                     Destroy(gameObject);
@@ -574,9 +574,9 @@ namespace Assets.scripts.mediators
                 dropItem.transform.localPosition = transform.localPosition + new Vector3(0, 0.6f, 0);
             }
             CreatUI.getInstance().creatObj("sounds/bb_mdeath", transform.parent.parent);
-            GameObject m38 = CreatUI.getInstance().creatObj("eff/mDead", transform.parent);
-            m38.transform.position = transform.position + new Vector3(0, 0.5f, 0);
-            m38.transform.localScale = new Vector3(2.5f, 2.5f, 2.5f);
+            GameObject mDead = CreatUI.getInstance().creatObj("eff/mDead", transform.parent);
+            mDead.transform.position = transform.position + new Vector3(0, 0.5f, 0);
+            mDead.transform.localScale = new Vector3(2.5f, 2.5f, 2.5f);
             Destroy(gameObject);
         }
         private void hurtBack(object obj)
