@@ -37,7 +37,7 @@ namespace Tests
             press("LeftControl", 20);
             Assert.Equal(3, GamePorxy.getInstance().heroVO.hp);
             Assert.Equal(1, timeSub);
-            Assert.Equal(8, bullet.gameObject.layer);
+            Assert.Equal(Scenes.attackLayer, bullet.gameObject.layer);
             Assert.True(bullet.transform.position.x > 3);
 
             // Sent back, it hurts the walker on its way.
