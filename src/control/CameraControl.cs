@@ -219,7 +219,7 @@ namespace Assets.scripts.control
                 camGensui();
 
             // Publishes the bound markers' world positions every frame for use elsewhere.
-            GamePorxy.getInstance().upY = GamePorxy.getInstance().upY = upObj.transform.position.y;
+            GamePorxy.getInstance().upY = upObj.transform.position.y;
             GamePorxy.getInstance().downY = downObj.transform.position.y;
             GamePorxy.getInstance().leftX = leftObj.transform.position.x;
             GamePorxy.getInstance().rightX = rightObj.transform.position.x;
