@@ -242,7 +242,7 @@ namespace Assets.scripts.mediators
 			float angle2 = Mathf.Atan((GamePorxy.getInstance().myPlyer.transform.position.y - base.transform.position.y) / (GamePorxy.getInstance().myPlyer.transform.position.x - base.transform.position.x));
 			// Uses 3.14 rather than π, so degrees come out about 0.05% high. For example, 1 rad
 			// gives about 57.32°.
-			angle = ((GamePorxy.getInstance().myPlyer.transform.position.x >= base.transform.position.x) ? (angle2 * 180f / 3.14f) : (0f - angle2 * 180f / 3.14f));
+			angle = ((GamePorxy.getInstance().myPlyer.transform.position.x >= base.transform.position.x) ? (angle2 * 180f / 3.14f) : (-angle2 * 180f / 3.14f));
 			CreatUI.getInstance().creatObj("sounds/bb_gun", this.transform.parent.parent);
 			creatBullet(new Vector3(0f, 0f, angle - 10f));
 			creatBullet(new Vector3(0f, 0f, angle + 10f));
@@ -276,7 +276,7 @@ namespace Assets.scripts.mediators
 			doNum = 23;
 			float angle;
 			float angle2 = Mathf.Atan((GamePorxy.getInstance().myPlyer.transform.position.y - base.transform.position.y) / (GamePorxy.getInstance().myPlyer.transform.position.x - base.transform.position.x));
-			angle = ((GamePorxy.getInstance().myPlyer.transform.position.x >= base.transform.position.x) ? (angle2 * 180f / 3.14f) : (0f - angle2 * 180f / 3.14f));
+			angle = ((GamePorxy.getInstance().myPlyer.transform.position.x >= base.transform.position.x) ? (angle2 * 180f / 3.14f) : (-angle2 * 180f / 3.14f));
 			creatBullet(new Vector3(0f, 0f, angle));
 			creatBullet(new Vector3(0f, 0f, angle + 30f));
 			creatBullet(new Vector3(0f, 0f, angle - 30f));
@@ -314,7 +314,7 @@ namespace Assets.scripts.mediators
 			}
 			else
 			{
-				angle = 0f - angle2 * 180f / 3.14f;
+				angle = -angle2 * 180f / 3.14f;
 				isLeft = true;
 			}
 			CreatUI.getInstance().creatObj("sounds/bb_dianqiu", this.transform.parent.parent);
@@ -367,7 +367,7 @@ namespace Assets.scripts.mediators
 		protected override void gameUpdate()
 		{
 			// Movement is frozen while dying or during the phase-change pause.
-			if (!(GamePorxy.getInstance().myPlyer == null) && !isDeath && !isWudi)
+			if (GamePorxy.getInstance().myPlyer != null && !isDeath && !isWudi)
 			{
 				if (isRun)
 				{

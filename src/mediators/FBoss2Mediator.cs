@@ -108,7 +108,7 @@ namespace Assets.scripts.mediators
 
 		protected override void gameUpdate()
 		{
-			if (!isDeath && !(GamePorxy.getInstance().myPlyer == null))
+			if (!isDeath && GamePorxy.getInstance().myPlyer != null)
 			{
 				if (isChange)
 				{

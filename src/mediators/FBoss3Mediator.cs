@@ -93,7 +93,7 @@ namespace Assets.scripts.mediators
 
 		protected override void gameUpdate()
 		{
-			if (!isDeath && !(GamePorxy.getInstance().myPlyer == null))
+			if (!isDeath && GamePorxy.getInstance().myPlyer != null)
 			{
 				vigilance();
 				findMove();

@@ -71,14 +71,14 @@ namespace Assets.scripts.mediators
 				{
 					// Facing left mirrors x only. Subtracting (x, -y, z) keeps y above the boss.
 					// For example, (1,1,0) becomes (-1,+1,0).
-					dg.transform.localPosition = base.transform.localPosition - new Vector3(offset.x, 0f - offset.y, offset.z);
+					dg.transform.localPosition = base.transform.localPosition - new Vector3(offset.x, -offset.y, offset.z);
 				}
 			}
 		}
 
 		protected override void gameUpdate()
 		{
-			if (!isDeath && !(GamePorxy.getInstance().myPlyer == null))
+			if (!isDeath && GamePorxy.getInstance().myPlyer != null)
 			{
 				if (isChange)
 				{
