@@ -37,7 +37,7 @@ namespace Assets.scripts.mediators
 			switch (index)
 			{
 			case 1:
-				invoke(shill1, attackYC);
+				invoke(skill1, attackYC);
 				break;
 			case 2:
 				invoke(creatDaoguang, attackYC);
@@ -63,7 +63,7 @@ namespace Assets.scripts.mediators
 			}
 		}
 
-		private void shill1(object obj = null)
+		private void skill1(object obj = null)
 		{
 			if (!isDeath)
 			{

@@ -35,7 +35,7 @@ namespace Assets.scripts.mediators
 			switch (index)
 			{
 			case 1:
-				invoke(shill1, attackYC);
+				invoke(skill1, attackYC);
 				break;
 			case 2:
 				// The charge direction is taken from local x. cf() in gameUpdate moves the boss
@@ -75,7 +75,7 @@ namespace Assets.scripts.mediators
 			playAnimator("idle");
 		}
 
-		private void shill1(object obj = null)
+		private void skill1(object obj = null)
 		{
 			if (!isDeath)
 			{

@@ -23,7 +23,7 @@ namespace Assets.scripts.mediators
             }
 
             // Faces the player before the animation starts; a y rotation of 180 means facing left,
-            // and shill1 reads that value to decide which side to spawn on.
+            // and skill1 reads that value to decide which side to spawn on.
             if (GamePorxy.getInstance().myPlyer.transform.position.x < transform.position.x)
             {
                 transform.eulerAngles = new Vector3(0, 180, 0);
@@ -40,7 +40,7 @@ namespace Assets.scripts.mediators
             switch (index)
             {
                 case 1:
-                    invoke(shill1, attackYC);
+                    invoke(skill1, attackYC);
                     break;
                 case 2:
                     isCF = true;
@@ -84,7 +84,7 @@ namespace Assets.scripts.mediators
             playAnimator("idle", 1f);
         }
 
-        private void shill1(object obj = null)
+        private void skill1(object obj = null)
         {
             if (isDeath)
             {

@@ -10,11 +10,11 @@ namespace Assets.scripts.mediators
     {
         protected override void init()
         {
-            invoke(shillFire, 0.3f);
+            invoke(skillFire, 0.3f);
             invoke(removeBox, 1.2f);
             invoke(remove, 1.5f);
         }
-        private void shillFire(object obj)
+        private void skillFire(object obj)
         {
             CreatUI.getInstance().creatObj("sounds/bb_kuwu", this.transform.parent.parent);
             // Turning off isTrigger makes it a solid collider, so OnCollisionStay2D can fire and
